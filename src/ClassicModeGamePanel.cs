@@ -186,6 +186,15 @@ namespace SydaTia.Game
                 }
             });
 
+            m_RedPackBtn.onClick.AddListener(() =>
+            {
+                if (m_PowerRedpackFull && GameDataMgr.S.GetPlayerInfoData().dailyPowerRedpackCount < BonusMgr.S.GetRedpackPowerDailyMax())
+                {
+                    UIMgr.S.OpenPanel(UIID.GetRedPackPanel, RedpackType.powerRedPack);
+                    GameDataMgr.S.GetClassicModeData().ResetRedpackPower();
+                }
+            });
+
             m_InfoBtn.onClick.AddListener(()=> 
             {
                 AudioMgr.S.PlaySoundShoot("default_Btn");
@@ -211,6 +220,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(CreditEventID.OnCreditUserInfoFetched, OnUserInfoUpdate);
             TSingleton<EventSystem>.S.Register(EventID.OnStartClassicModeClearGuide, HandleEvent);
             TSingleton<EventSystem>.S.Register(EventID.OnStartClassicModeGameRedpackGuide, HandleEvent);
+            TSingleton<EventSystem>.S.Register(EventID.OnAddRedPackPower, HandleEvent);
         }
 
         private void UnregisterEvent()
@@ -227,6 +237,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnCreditUserInfoFetched, OnUserInfoUpdate);
             TSingleton<EventSystem>.S.UnRegister(EventID.OnStartClassicModeClearGuide, HandleEvent);
             TSingleton<EventSystem>.S.UnRegister(EventID.OnStartClassicModeGameRedpackGuide, HandleEvent);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddRedPackPower, HandleEvent);
         }
 
         protected override void OnPanelOpen(params object[] args)
@@ -237,6 +248,7 @@ namespace SydaTia.Game
             RegisterEvent();
             SetUI();
             SetBonusValueText();
+            RefreshRedpackPowerImg();
             m_SelectGridItem.Hide();
 
             MusicMgr.S.PlayBgMusic("classic_mode_bgm");
@@ -381,6 +393,9 @@ namespace SydaTia.Game
                         }
                     }
                     break;
+                case EventID.OnAddRedPackPower:
+                    RefreshRedpackPowerImg();
+                    break;
                 case EventID.OnAddCubeModeScore:
                 case EventID.OnShowToolTips:
                 case EventID.OnHammerToolCountChange:
@@ -388,7 +403,6 @@ namespace SydaTia.Game
                 case EventID.OnAddLevel:
                 case EventID.OnDayRefresh:
                 case EventID.OnBonusItemClicked:
-                case EventID.OnAddRedPackPower:
                 case EventID.OnTimeRefresh:
                     break;
             }

@@ -713,6 +713,7 @@ namespace SydaTia.Game
                         }
                     }
 
+                    GameDataMgr.S.GetClassicModeData().AddRedpackPower(m_ClearGridItemCount);
                     if (m_ClearGridItemCount >= 5)
                     {
                         EventSystem.S.Send(EventID.OnShowCheerSpine, m_ClearGridItemCount);

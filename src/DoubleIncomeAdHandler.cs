@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Log;
 using UnityEngine;
 
 namespace SydaTia.Game

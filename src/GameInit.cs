@@ -10,7 +10,9 @@ namespace SydaTia.Game
         /// </summary>
         void Start()
         {
+            TSingleton<GameWorldMgr>.S.Init();
             TMonoSingleton<CubeGameProgressMgr>.S.Init();
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.MainGamePanel);
         }
     
 

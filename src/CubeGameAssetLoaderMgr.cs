@@ -1,0 +1,33 @@
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Holds the cube mode's loaded assets. The cell prefab loads at first use from Resources.
+    /// </summary>
+    public class CubeGameAssetLoaderMgr : TMonoSingleton<CubeGameAssetLoaderMgr>
+    {
+        private AssetLoader m_CubeItemLoader;
+
+        public AssetLoader cubeItemLoader
+        {
+            get { return m_CubeItemLoader ?? (m_CubeItemLoader = new AssetLoader("Cube/CubeGridItem")); }
+        }
+
+        public class AssetLoader
+        {
+            public LoadHandle m_LoadHandler;
+
+            public AssetLoader(string path)
+            {
+                m_LoadHandler = new LoadHandle { Result = Resources.Load(path) as GameObject };
+            }
+        }
+
+        public class LoadHandle
+        {
+            public GameObject Result;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// One of the three pieces on offer: its layout, its colour and the view that shows it.
+    /// While dragged it tracks the board cell under its top-left cell.
+    /// </summary>
+    public class CubeItem
+    {
+        private CubeItemData m_Data;
+        private GridItemType m_Color;
+        private int m_TargetRow = -1;
+        private int m_TargetCol = -1;
+
+        public CubeItem(int index, CubeItemView view)
+        {
+            Index = index;
+            View = view;
+            view.SetItem(this);
+        }
+
+        public int Index { get; private set; }
+        public CubeItemView View { get; private set; }
+        public CubeItemData Data => m_Data;
+        public GridItemType Color => m_Color;
+        public bool Placed { get; private set; }
+
+        /// <summary>
+        /// Whether this piece fits anywhere on the board.
+        /// </summary>
+        public bool CanPut => !Placed && TMonoSingleton<CubeGameProgressMgr>.S.FitsAnywhere(m_Data);
+
+        /// <summary>
+        /// Whether the last drag point lets the piece drop where it is.
+        /// </summary>
+        public bool CanPlace => m_TargetRow >= 0 && TMonoSingleton<CubeGameProgressMgr>.S.Fits(m_Data, m_TargetRow, m_TargetCol);
+        public int TargetRow => m_TargetRow;
+        public int TargetCol => m_TargetCol;
+
+        public void Set(CubeItemData data, GridItemType color)
+        {
+            m_Data = data;
+            m_Color = color;
+            Placed = false;
+            m_TargetRow = m_TargetCol = -1;
+            View.gameObject.SetActive(true);
+            View.HideAll();
+            for (int r = 0; r < data.Row; r++)
+                for (int c = 0; c < data.Col; c++)
+                    if (data.IsFilled(r, c))
+                    {
+                        View.GridItems[r, c].SetSprit(color);
+                        View.GridItems[r, c].Show();
+                    }
+            View.DoOnPoniterUp();
+        }
+
+        public void OnPlaced()
+        {
+            Placed = true;
+            View.DoOnPoniterUp();
+            View.HideAll();
+            View.gameObject.SetActive(false);
+        }
+
+        public void OnDraging(Vector3 touch)
+        {
+            // The view has moved with the finger already; its cell [0,0] names the board cell.
+            if (!TMonoSingleton<CubeGameProgressMgr>.S.WorldToCell(View.GridItems[0, 0].transform.position, out m_TargetRow, out m_TargetCol))
+                m_TargetRow = m_TargetCol = -1;
+        }
+    }
+}

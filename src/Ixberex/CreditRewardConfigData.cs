@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Ixberex
+{
+    public class CreditRewardConfigData
+    {
+        public List<CreditRewardConfig> configData;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixberex
+{
+    // Panels of the credit service's own UI.
+    public enum CreditUI
+    {
+        CreditWithdrawPanel,
+        MyInfoPanel,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ixberex
+{
+    public interface IMgr
+    {
+        void Init();
+        void Update();
+    }
+}
