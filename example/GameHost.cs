@@ -89,7 +89,9 @@ namespace SydaTia.Example
 
         private static string Click(string panelName, string field)
         {
-            var panel = FindPanel(panelName);
+            // A panel by its id or class, else an active component of that class (the colour picker).
+            Component panel = FindPanel(panelName) ?? UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+                .FirstOrDefault(c => c.GetType().Name == panelName && c.gameObject.activeInHierarchy);
             if (panel == null) return "no open panel " + panelName;
             var button = Scene.Get(panel, field) as Button;
             if (button == null) return "no button " + field + " on " + panelName;

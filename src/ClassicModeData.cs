@@ -56,6 +56,7 @@ namespace SydaTia.Game
             isNewGame = true;
             level = 1;
             score = 0;
+            SetDataDirty();
         }
 
         public void AddRefreshPropCount(int delta)

@@ -63,6 +63,7 @@ namespace SydaTia.Game
 
         public void Start()
         {
+            RecycleAllItems();
             ClassicModeMgr.S.Mono().StartCoroutine(SpawnItemCor());
         }
 

@@ -6,7 +6,8 @@ namespace SydaTia.Game
     public class GameInit : MonoBehaviour
     {
         /// <summary>
-        /// Starts the game progress manager once, when this scene starts.
+        /// Starts the game's managers and the game progress manager once, when this scene starts, then
+        /// opens the home screen.
         /// </summary>
         void Start()
         {

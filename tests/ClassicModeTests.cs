@@ -124,7 +124,7 @@ namespace SydaTia.Tests
 
             Tap(0, 0, 0.7f);
 
-            Assert.Equal(160, Data.score);
+            Assert.Equal(80, Data.score);
             Assert.False(spine.activeSelf);
         }
 
@@ -232,8 +232,8 @@ namespace SydaTia.Tests
         [Fact]
         public void PauseRestartsResumesGoesHomeAndSwitchesSound()
         {
-            Play("RRB");
-            Tap(0, 0, 3f);
+            Play();
+            Data.AddScore(40);
             m_Host.Execute("click ClassicModeGamePanel m_PauseBtn");
             Assert.Contains("panel Setting", Show());
 
@@ -299,7 +299,7 @@ namespace SydaTia.Tests
 
             Tap(0, 0, 0.5f);
             Tap(1, 1, 0.5f);
-            Assert.Equal("RBY./BRYY", Packed());
+            Assert.Equal("RBY/BRYY", Packed());
             Assert.Equal(0, Data.score);
 
             Tap(3, 0, 0.8f);

@@ -235,6 +235,7 @@ namespace SydaTia.Tests
             // The server's speed control count (25) applies once answered.
             Settle();
             Info.dailyLevelCompleteBonusCount = 25;
+            Assert.True(Bonus.ShouldSpawnLevelRedpack());
             Classic.AddLevel(2);
             Assert.False(Bonus.ShouldSpawnLevelRedpack());
             Classic.AddLevel(1);
