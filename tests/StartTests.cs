@@ -61,6 +61,7 @@ namespace SydaTia.Tests
             data.GetClassicModeData().AddScore(40);
             data.GetCubeModeData().SetHitoryScore(120);
             data.GetCubeModeData().SetLastScore(60);
+            DataClassHandler<CreditLocalData>.data.AddPt(880);
 
             var host = GameCollection.Start(dir);
 
@@ -70,6 +71,7 @@ namespace SydaTia.Tests
             Assert.False(data.GetClassicModeData().isNewGame);
             Assert.Equal(120, data.GetCubeModeData().historyScore);
             Assert.Equal(60, data.GetCubeModeData().lastScore);
+            Assert.Contains("m_BonusValueText: 8.8元", host.Execute("show"));
         }
 
         [Fact]
