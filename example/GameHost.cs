@@ -43,6 +43,13 @@ namespace SydaTia.Example
         {
             var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (args.Length == 0) return "";
+            // The server answers in about the time a player takes between two commands: a pending
+            // answer lands, on the next frame, before the command runs.
+            if (EngineHost.Busy > 0)
+            {
+                System.Threading.SpinWait.SpinUntil(() => EngineHost.Busy == 0, 5000);
+                EngineHost.Step();
+            }
             try
             {
                 switch (args[0])
