@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using Ixberex;
 using Ixberex.API;
+using SydaTia.Example;
 using SydaTia.Game;
-using Spine;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -258,33 +257,15 @@ namespace SydaTia.Tests
         [Fact]
         public void EquipKeyPutsTheFirstHooksSpriteOnTheSkeleton()
         {
-            FreshEngine();
-            var data = new SkeletonData();
-            data.AddSlot("gun", "gun");
-            data.DefaultSkin = new Skin("default");
-            data.DefaultSkin.SetAttachment(0, "gun", new Attachment("gun"));
-            var asset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
-            asset.skeletonData = data;
-            var sprite = new Sprite();
-            EquipVisualComponent visual = null;
-            EngineHost.LoadScene(() =>
-            {
-                visual = new GameObject("Hero").AddComponent<EquipVisualComponent>();
-                visual.skeletonAnimation = visual.gameObject.AddComponent<SkeletonAnimation>();
-                visual.skeletonAnimation.skeletonDataAsset = asset;
-                visual.templateSkinName = "default";
-                var equip = new GameObject("EquipSystem").AddComponent<EquipSystem>();
-                equip.skeletonDataAsset = asset;
-                equip.target = visual;
-                equip.equippables.Add(new EquipSystem.EquipHook { slot = "gun", templateSkin = "default", templateAttachment = "gun", sprite = sprite });
-            });
+            var host = GameCollection.Start();
+            var visual = EquipScene.Hero;
+            var data = visual.skeletonAnimation.skeletonDataAsset.skeletonData;
             var slot = visual.skeletonAnimation.Skeleton.FindSlot("gun");
             Assert.Null(slot.Attachment.Sprite);
 
-            EngineHost.PressKey(KeyCode.F);
-            EngineHost.Step();
+            host.Execute("key F");
 
-            Assert.Same(sprite, slot.Attachment.Sprite);
+            Assert.Equal("gun_sprite", slot.Attachment.Sprite.name);
             Assert.Null(data.DefaultSkin.GetAttachment(0, "gun").Sprite);
         }
 
