@@ -82,8 +82,10 @@ namespace SydaTia.Example
         {
             if (col < 0 || row < 0 || col >= Size || row >= Size) return "no cell " + col + " " + row;
             Vector2 screenPos = Camera.main.WorldToScreenPoint(new Vector3(col, row, 0));
-            EasyTouch.RaiseTouchStart(screenPos);
-            EasyTouch.RaiseTouchUp(screenPos);
+            // Under a panel EasyTouch reports the touch as over the UI, and the game ignores it.
+            bool overGui = GameHost.Cover("ClassicModeGamePanel") != null;
+            EasyTouch.RaiseTouchStart(screenPos, overGui);
+            EasyTouch.RaiseTouchUp(screenPos, overGui);
             EngineHost.Step();
             return "";
         }

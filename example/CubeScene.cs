@@ -75,8 +75,10 @@ namespace SydaTia.Example
             var views = CubeItemRoot.S.CubeItemViews;
             if (piece < 0 || piece >= views.Length || !views[piece].gameObject.activeInHierarchy)
                 return "no piece " + piece + " to drag";
-            if (mgr.GameOver || mgr.GameFinish)
-                return mgr.GameOver ? "the game is over" : "the level is finished";
+            // A panel over the board takes the touch: the pieces and the hammer get nothing.
+            var cover = GameHost.Cover("CubeModeGamePanel");
+            if (cover != null)
+                return "panel " + cover.gameObject.name + " covers the board";
             var view = views[piece];
             int score = mgr.Score;
             var cam = Camera.main;
@@ -105,6 +107,10 @@ namespace SydaTia.Example
             var tool = panel.GetComponentInChildren<HammerTool>();
             if (tool == null)
                 return "no hammer on CubeModeGamePanel";
+            // As for a drag: a panel over the board takes the touch.
+            var cover = GameHost.Cover("CubeModeGamePanel");
+            if (cover != null)
+                return "panel " + cover.gameObject.name + " covers the board";
             var data = GameDataMgr.S.GetCubeModeData();
             int before = data.hammerCount;
             // HammerTool shows the hammer 200 units above the finger and drops it from the UI camera's

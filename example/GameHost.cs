@@ -94,6 +94,14 @@ namespace SydaTia.Example
             return OpenPanels().FirstOrDefault(p => p.gameObject.name == name || p.GetType().Name == name);
         }
 
+        /// <summary>
+        /// An open panel other than the mode's play panel: it lies over the board and takes the touches.
+        /// </summary>
+        public static AbstractPanel Cover(string playPanel)
+        {
+            return OpenPanels().FirstOrDefault(p => p.gameObject.name != playPanel);
+        }
+
         private static string Click(string panelName, string field)
         {
             // A panel by its id or class, else an active component of that class (the colour picker).

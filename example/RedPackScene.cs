@@ -16,9 +16,9 @@ namespace SydaTia.Example
             Scene.Panel<ClaimPanel>(UIID.Claim.ToString());
 
             // The credit service's own panels (withdraw, my info) and the framework's mask are not
-            // rebuilt: blank panels stand in for them.
-            Scene.Panel<AbstractPanel>(CreditUI.CreditWithdrawPanel.ToString());
-            Scene.Panel<AbstractPanel>(CreditUI.MyInfoPanel.ToString());
+            // rebuilt: blank panels stand in for them, the service's with their close button.
+            Scene.Panel<CreditServicePanel>(CreditUI.CreditWithdrawPanel.ToString());
+            Scene.Panel<CreditServicePanel>(CreditUI.MyInfoPanel.ToString());
             Scene.Panel<AbstractPanel>(EngineUI.MaskPanel.ToString());
 
             // The board red packet: its animation and the collider that a tap hits (over its tile).

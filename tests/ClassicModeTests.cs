@@ -232,10 +232,14 @@ namespace SydaTia.Tests
         [Fact]
         public void PauseRestartsResumesGoesHomeAndSwitchesSound()
         {
-            Play();
+            Play("RR",
+                 "BB");
             Data.AddScore(40);
             m_Host.Execute("click ClassicModeGamePanel m_PauseBtn");
             Assert.Contains("panel Setting", Show());
+            // The pause panel takes the tap.
+            Tap(0, 1, 0.8f);
+            Assert.Equal("RR/BB", Packed());
 
             m_Host.Execute("click Setting m_SoundOnBtn");
             Assert.False(TMonoSingleton<AudioMgr>.S.isSoundEnable);
@@ -244,6 +248,8 @@ namespace SydaTia.Tests
             Assert.True(TMonoSingleton<AudioMgr>.S.isSoundEnable);
             m_Host.Execute("click Setting m_ResumeBtn");
             Assert.DoesNotContain("panel Setting", Show());
+            Tap(0, 1, 0.8f);
+            Assert.Equal("BB", Packed());
 
             m_Host.Execute("click ClassicModeGamePanel m_PauseBtn");
             m_Host.Execute("click Setting m_RestartBtn");

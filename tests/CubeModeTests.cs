@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixberex;
 using SydaTia.Example;
 using SydaTia.Game;
@@ -134,7 +135,9 @@ namespace SydaTia.Tests
             host.Execute("click CubeModeToolPanel m_CloseBtn");
             Assert.True(Mgr.GameOver);
             Assert.Contains("m_ScoreValueText: 0", host.Execute("show"));
-            Assert.Equal("the game is over", host.Execute("drag 0 0 0"));
+            host.Execute("drag 0 0 0");
+            Assert.Equal(90, Cells((r, c) => Filled(r, c)).Count());
+            Assert.Equal(0, Mgr.Score);
 
             host.Execute("click CubeModeRevivePanel m_ReviveBtn");
             Assert.False(Mgr.GameOver);
@@ -175,7 +178,10 @@ namespace SydaTia.Tests
 
             Assert.True(Mgr.GameFinish);
             Assert.Equal(2, Data.level);
-            Assert.Equal("the level is finished", host.Execute("drag 1 5 5"));
+            int score = Mgr.Score;
+            host.Execute("drag 1 5 5");
+            Assert.False(Filled(5, 5));
+            Assert.Equal(score, Mgr.Score);
             host.Execute("wait 1.1");
             Assert.False(Mgr.GameFinish);
             Assert.Equal(0, Mgr.Score);
