@@ -191,6 +191,7 @@ namespace SydaTia.Game
                 if (m_PowerRedpackFull && GameDataMgr.S.GetPlayerInfoData().dailyPowerRedpackCount < BonusMgr.S.GetRedpackPowerDailyMax())
                 {
                     UIMgr.S.OpenPanel(UIID.GetRedPackPanel, RedpackType.powerRedPack);
+                    GameDataMgr.S.GetPlayerInfoData().AddPowerRedpackClickCount();
                     GameDataMgr.S.GetClassicModeData().ResetRedpackPower();
                 }
             });

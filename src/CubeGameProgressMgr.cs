@@ -92,7 +92,8 @@ namespace SydaTia.Game
                 SetCell(item.rowIndex, item.colIndex, (GridItemType)item.type);
             m_Playing = true;
             m_Score = data.lastScore;
-            ResetState();
+            // Coming back keeps the pieces in hand; the first play of a run or a new game draws new ones.
+            ResetState(m_Items[0].Data == null || GameOver || GameFinish);
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CubeModeGamePanel);
             TSingleton<EventSystem>.S.Send(EventID.OnAddCubeModeScore);
             RefreshGameState();
@@ -128,12 +129,15 @@ namespace SydaTia.Game
             m_ShowedToolsPanel = false;
         }
 
-        private void ResetState()
+        private void ResetState(bool newPieces = true)
         {
             GameOver = false;
             GameFinish = false;
             m_ShowedToolsPanel = false;
-            NewPieces();
+            if (newPieces)
+            {
+                NewPieces();
+            }
         }
 
         /// <summary>

@@ -41,6 +41,12 @@ namespace SydaTia.Tests
                     if (where(r, c)) yield return (r, c);
         }
 
+        private static string Pieces(GameHost host)
+        {
+            string shown = host.Execute("show");
+            return shown.Substring(shown.IndexOf("piece 0"));
+        }
+
         private static bool Filled(int row, int col) => Mgr.GetCell(row, col) != GridItemType.None;
 
         /// <summary>
@@ -110,12 +116,11 @@ namespace SydaTia.Tests
         public void ChangeReplacesThePiecesAndAtZeroOffersThree()
         {
             var host = StartCube(null);
-            string Pieces() { var s = host.Execute("show"); return s.Substring(s.IndexOf("piece 0")); }
-            string before = Pieces();
+            string before = Pieces(host);
 
             host.Execute("click CubeModeGamePanel m_ChangeBtn");
             Assert.Equal(2, Data.changeCount);
-            Assert.NotEqual(before, Pieces());
+            Assert.NotEqual(before, Pieces(host));
 
             Data.OnChangeCountRefresh(-2);
             host.Execute("click CubeModeGamePanel m_ChangeBtn");
@@ -217,6 +222,13 @@ namespace SydaTia.Tests
             var host = StartCube(dir, new[] { (0, 0) });
             SetPiece(0, CubeType._T);
             host.Execute("drag 0 2 7");
+            // Home and back in the same run: the same pieces in hand, no change spent.
+            string pieces = Pieces(host);
+            host.Execute("click CubeModeGamePanel m_PauseBtn");
+            host.Execute("click CubeModeSetting m_HomeBtn");
+            host.Execute("click MainGamePanel m_CubeModeBtn");
+            Assert.Equal(pieces, Pieces(host));
+            Assert.Equal(3, Data.changeCount);
 
             StartCube(dir);
 

@@ -70,6 +70,14 @@ namespace SydaTia.Tests
             Assert.Equal(2, obj.Count);
             Assert.Equal(120, (int)obj["hero"]["hp"]);
             Assert.Equal("sword", (string)obj["bag"]["items"][0]);
+
+            // A kept creator sets into the container its first set made; a keyless Add makes an array.
+            hero["mp"] = 30;
+            var a = obj["a"];
+            a["b"]["c"] = 1;
+            a["b"]["d"] = 2;
+            obj["list"].Add("x");
+            Assert.Equal("{\"hero\":{\"hp\":120, \"mp\":30}, \"bag\":{\"items\":[\"sword\"]}, \"a\":{\"b\":{\"c\":1, \"d\":2}}, \"list\":[\"x\"]}", obj.ToString());
         }
 
         [Fact]

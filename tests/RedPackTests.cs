@@ -140,6 +140,7 @@ namespace SydaTia.Tests
             Assert.True(bar.fillAmount < 1f);
             host.Execute("click ClassicModeGamePanel m_RedPackBtn");
             Assert.Null(Open("GetRedPackPanel"));
+            Assert.Equal(0, Info.powerRedpackClickCount);
 
             host.Execute("tap 0 0");
             Assert.Equal(Bonus.GetRedpackPowerCount() + 5, Classic.redpackPower);
@@ -147,6 +148,7 @@ namespace SydaTia.Tests
 
             Assert.Equal("", host.Execute("click ClassicModeGamePanel m_RedPackBtn"));
             Assert.Equal("能量红包!", Text("GetRedPackPanel", "m_TitleText"));
+            Assert.Equal(1, Info.powerRedpackClickCount);
             Assert.Equal(0, Classic.redpackPower);
             Assert.Equal(0f, bar.fillAmount);
             host.Execute("click GetRedPackPanel m_OpenBtn");

@@ -319,12 +319,15 @@ namespace Ixberex.API
 
     /// <summary>
     /// What an object returns for a missing key: it reads as null, and the first value set on it
-    /// (a member, an element or an Add) makes a container that is added to the object under that key.
+    /// (a member, an element or an Add) makes a container that is added to the object under that key:
+    /// an object for a member, an array for an element or a keyless Add. Later sets and reads go to
+    /// that container.
     /// </summary>
     public class JSONLazyCreator : JSONNull
     {
         private JSONNode m_Node;
         private string m_Key;
+        private JSONNode m_Container;
 
         public JSONLazyCreator(JSONNode node, string aKey)
         {
@@ -336,22 +339,27 @@ namespace Ixberex.API
 
         public override JSONNode this[string aKey]
         {
-            get { return new JSONLazyCreator(this, aKey); }
-            set { Set(new JSONObject(), aKey, value); }
+            get { return m_Container != null ? m_Container[aKey] : new JSONLazyCreator(this, aKey); }
+            set { Container(new JSONObject())[aKey] = value; }
         }
 
         public override JSONNode this[int aIndex]
         {
-            get { return null; }
-            set { Set(new JSONArray(), "", value); }
+            get { return m_Container != null ? m_Container[aIndex] : null; }
+            set { Container(new JSONArray())[aIndex] = value; }
         }
 
-        public override void Add(string aKey, JSONNode aItem) { Set(new JSONObject(), aKey, aItem); }
+        public override void Add(string aKey, JSONNode aItem) { Container(new JSONObject()).Add(aKey, aItem); }
+        public override void Add(JSONNode aItem) { Container(new JSONArray()).Add(aItem); }
 
-        private void Set(JSONNode container, string aKey, JSONNode aItem)
+        private JSONNode Container(JSONNode aNew)
         {
-            container.Add(aKey, aItem);
-            m_Node.Add(m_Key, container);
+            if (m_Container == null)
+            {
+                m_Container = aNew;
+                m_Node.Add(m_Key, aNew);
+            }
+            return m_Container;
         }
     }
 }
