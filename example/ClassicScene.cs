@@ -109,31 +109,5 @@ namespace SydaTia.Example
                 sb.AppendLine();
             }
         }
-
-        /// <summary>
-        /// Makes a board of one's own from a dealt one: rows of letters as Show prints them, the last
-        /// string being the bottom row; cells not given and '.' cells lose their tile.
-        /// </summary>
-        public static void SetBoard(params string[] rows)
-        {
-            var board = Board();
-            for (int col = 0; col < Size; col++)
-                for (int row = 0; row < Size; row++)
-                {
-                    int i = rows.Length - 1 - row;
-                    char c = i >= 0 && col < rows[i].Length ? rows[i][col] : '.';
-                    var item = board[col, row];
-                    if (item == null) continue;
-                    if (c == '.')
-                    {
-                        item.Kill(false);
-                        board[col, row] = null;
-                    }
-                    else
-                    {
-                        item.ChangeType((GridItemType)Letters.IndexOf(c), null);
-                    }
-                }
-        }
     }
 }

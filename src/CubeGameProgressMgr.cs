@@ -23,11 +23,13 @@ namespace SydaTia.Game
         private int m_Score;
         private bool m_Playing;
         private bool m_ShowedToolsPanel;
+        private bool m_GameOver;
+        private bool m_GameFinish;
 
         #region property
         public int Score => m_Score;
-        public bool GameOver { get; private set; }
-        public bool GameFinish { get; private set; }
+        public bool GameOver => m_GameOver;
+        public bool GameFinish => m_GameFinish;
         public bool ShowedToolsPanel { set => m_ShowedToolsPanel = value; }
         public CubeItem[] Items => m_Items;
         public bool NoMoveLeft => m_Playing && !AnyFit();
@@ -36,7 +38,8 @@ namespace SydaTia.Game
         {
             get
             {
-                int remote = TSingleton<CreditRemoteConfMgr>.S.levelScoreHandler?.CubeModeLevelScore ?? 0;
+                var handler = TSingleton<CreditRemoteConfMgr>.S.levelScoreHandler;
+                int remote = handler != null ? handler.CubeModeLevelScore : 0;
                 return remote > 0 ? remote : DefaultLevelScore;
             }
         }
@@ -50,12 +53,15 @@ namespace SydaTia.Game
         public void Init()
         {
             if (m_Cells != null)
+            {
                 return;
+            }
             var board = TMonoSingleton<GridBoard>.S;
             var prefab = TMonoSingleton<CubeGameAssetLoaderMgr>.S.cubeItemLoader.m_LoadHandler.Result;
             float step = board.itemSize + board.interval;
             m_Cells = new CubeGridItemView[Size, Size];
             for (int r = 0; r < Size; r++)
+            {
                 for (int c = 0; c < Size; c++)
                 {
                     var go = Object.Instantiate(prefab, board.gridRoot, false);
@@ -63,6 +69,7 @@ namespace SydaTia.Game
                     m_Cells[r, c] = go.GetComponent<CubeGridItemView>();
                     SetCell(r, c, GridItemType.None);
                 }
+            }
 
             var views = TMonoSingleton<CubeItemRoot>.S.CubeItemViews;
             m_Items = new CubeItem[views.Length];
@@ -88,8 +95,13 @@ namespace SydaTia.Game
             m_Playing = false;
             ClearBoard();
             var data = Data;
-            foreach (var item in data.lastPlayItems ?? new List<GridItemData>())
-                SetCell(item.rowIndex, item.colIndex, (GridItemType)item.type);
+            if (data.lastPlayItems != null)
+            {
+                foreach (var item in data.lastPlayItems)
+                {
+                    SetCell(item.rowIndex, item.colIndex, (GridItemType)item.type);
+                }
+            }
             m_Playing = true;
             m_Score = data.lastScore;
             // Coming back keeps the pieces in hand; the first play of a run or a new game draws new ones.
@@ -125,14 +137,14 @@ namespace SydaTia.Game
             ClearBoard();
             Data.ClearLastPlayData();
             Data.SetLastScore(m_Score);
-            GameOver = false;
+            m_GameOver = false;
             m_ShowedToolsPanel = false;
         }
 
         private void ResetState(bool newPieces = true)
         {
-            GameOver = false;
-            GameFinish = false;
+            m_GameOver = false;
+            m_GameFinish = false;
             m_ShowedToolsPanel = false;
             if (newPieces)
             {
@@ -146,18 +158,22 @@ namespace SydaTia.Game
         public void RefreshGameState()
         {
             if (!m_Playing || GameOver || GameFinish)
+            {
                 return;
+            }
             // The screen shows a tip while no piece fits and tools are left.
             TSingleton<EventSystem>.S.Send(EventID.OnShowToolTips);
             var data = Data;
             if (AnyFit() || data.hammerCount > 0 || data.changeCount > 0)
+            {
                 return;
+            }
             if (!m_ShowedToolsPanel)
             {
                 TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CubeModeToolPanel, 1);
                 return;
             }
-            GameOver = true;
+            m_GameOver = true;
             // A game that ended is not continued after a restart of the program.
             data.ClearLastPlayData();
             data.SetLastScore(0);
@@ -193,21 +209,31 @@ namespace SydaTia.Game
             var data = item.Data;
             int cells = 0;
             for (int r = 0; r < data.Row; r++)
+            {
                 for (int c = 0; c < data.Col; c++)
+                {
                     if (data.IsFilled(r, c))
                     {
                         SetCell(row + r, col + c, item.Color);
                         cells++;
                     }
+                }
+            }
             item.OnPlaced();
             int lines = ClearLines();
             AddScore(CellScore * cells + LineScore * lines * lines);
             if (System.Array.TrueForAll(m_Items, i => i.Placed))
+            {
                 NewPieces();
+            }
             if (m_Score >= TargetScore)
+            {
                 StartCoroutine(LevelUp());
+            }
             else
+            {
                 RefreshGameState();
+            }
         }
 
         /// <summary>
@@ -225,16 +251,22 @@ namespace SydaTia.Game
         public void ReplacePiece(int index)
         {
             for (int i = 0; i < 20 && !m_Items[index].CanPut; i++)
+            {
                 m_Items[index].Set(RandomData(), RandomColor());
+            }
             if (!m_Items[index].CanPut)
+            {
                 m_Items[index].Set(m_Factory.CreatCubeItemData(CubeType._1x1, false, 0), RandomColor());
+            }
             RefreshGameState();
         }
 
         private void NewPieces()
         {
             foreach (var item in m_Items)
+            {
                 item.Set(RandomData(), RandomColor());
+            }
         }
 
         private CubeItemData RandomData()
@@ -258,20 +290,34 @@ namespace SydaTia.Game
         public bool Fits(CubeItemData data, int row, int col)
         {
             if (row < 0 || col < 0 || row + data.Row > Size || col + data.Col > Size)
+            {
                 return false;
+            }
             for (int r = 0; r < data.Row; r++)
+            {
                 for (int c = 0; c < data.Col; c++)
+                {
                     if (data.IsFilled(r, c) && GetCell(row + r, col + c) != GridItemType.None)
+                    {
                         return false;
+                    }
+                }
+            }
             return true;
         }
 
         public bool FitsAnywhere(CubeItemData data)
         {
             for (int r = 0; r < Size; r++)
+            {
                 for (int c = 0; c < Size; c++)
+                {
                     if (Fits(data, r, c))
+                    {
                         return true;
+                    }
+                }
+            }
             return false;
         }
 
@@ -304,8 +350,12 @@ namespace SydaTia.Game
         public void OnUsingHammer(int row, int col)
         {
             for (int r = Mathf.Max(0, row - 1); r <= Mathf.Min(Size - 1, row + 1); r++)
+            {
                 for (int c = Mathf.Max(0, col - 1); c <= Mathf.Min(Size - 1, col + 1); c++)
+                {
                     SetCell(r, c, GridItemType.None);
+                }
+            }
         }
 
         /// <summary>
@@ -323,15 +373,29 @@ namespace SydaTia.Game
                     row &= GetCell(i, j) != GridItemType.None;
                     col &= GetCell(j, i) != GridItemType.None;
                 }
-                if (row) rows.Add(i);
-                if (col) cols.Add(i);
+                if (row)
+                {
+                    rows.Add(i);
+                }
+                if (col)
+                {
+                    cols.Add(i);
+                }
             }
             foreach (int r in rows)
+            {
                 for (int c = 0; c < Size; c++)
+                {
                     SetCell(r, c, GridItemType.None);
+                }
+            }
             foreach (int c in cols)
+            {
                 for (int r = 0; r < Size; r++)
+                {
                     SetCell(r, c, GridItemType.None);
+                }
+            }
             return rows.Count + cols.Count;
         }
 
@@ -342,26 +406,38 @@ namespace SydaTia.Game
         {
             var cell = m_Cells[row, col];
             if (cell.Type == type && cell.gameObject.activeSelf == (type != GridItemType.None))
+            {
                 return;
+            }
             cell.SetSprit(type);
             var item = new GridItemData { rowIndex = row, colIndex = col, type = (int)type };
             if (type == GridItemType.None)
             {
                 cell.Hide();
-                if (m_Playing) Data.RemoveFilledItem(item);
+                if (m_Playing)
+                {
+                    Data.RemoveFilledItem(item);
+                }
             }
             else
             {
                 cell.Show();
-                if (m_Playing) Data.AddFilledItem(item);
+                if (m_Playing)
+                {
+                    Data.AddFilledItem(item);
+                }
             }
         }
 
         private void ClearBoard()
         {
             for (int r = 0; r < Size; r++)
+            {
                 for (int c = 0; c < Size; c++)
+                {
                     SetCell(r, c, GridItemType.None);
+                }
+            }
         }
 
         private void ShowBoard(bool show)
@@ -378,7 +454,9 @@ namespace SydaTia.Game
             var data = Data;
             data.SetLastScore(m_Score);
             if (m_Score > data.historyScore)
+            {
                 data.SetHitoryScore(m_Score);
+            }
             TSingleton<EventSystem>.S.Send(EventID.OnAddCubeModeScore);
         }
 
@@ -387,7 +465,7 @@ namespace SydaTia.Game
         /// </summary>
         private IEnumerator LevelUp()
         {
-            GameFinish = true;
+            m_GameFinish = true;
             Data.AddLevel(1);
             Data.ClearLastPlayData();
             Data.SetLastScore(0);

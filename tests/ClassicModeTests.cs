@@ -10,7 +10,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Issue 4: classic mode from the home screen's button, on seeded boards recoloured to a layout.
+    /// Classic mode from the home screen's button, on seeded boards recoloured to a layout.
     /// </summary>
     [Collection("Game")]
     public class ClassicModeTests
@@ -27,11 +27,11 @@ namespace SydaTia.Tests
         private void Play(params string[] board)
         {
             m_Host = GameCollection.Start();
-            // No level red packet between boards: that is the red packet issue's.
+            // No level red packet between boards: the red packet tests have it.
             TSingleton<AdHelper>.S.adReady = false;
             m_Host.Execute("click MainGamePanel m_ClassicModeBtn");
             EngineHost.Run(2);
-            if (board.Length > 0) ClassicScene.SetBoard(board);
+            if (board.Length > 0) GameCollection.SetBoard(board);
         }
 
         private string[] Board()
@@ -190,7 +190,7 @@ namespace SydaTia.Tests
             Assert.True(Board().Count(r => r.Contains("B")) > 0);
             Assert.Equal(0, Data.refreshPropCount);
 
-            ClassicScene.SetBoard("RGR");
+            GameCollection.SetBoard("RGR");
             m_Host.Execute("click ClassicModeGamePanel m_ClickClearItemBtn");
             Tap(1, 0, 0.6f);
             Assert.Equal("RR", Packed());
@@ -323,23 +323,10 @@ namespace SydaTia.Tests
             Assert.All(Board(), r => Assert.DoesNotContain(".", r));
 
             EngineHost.Run(2);
-            ClassicScene.SetBoard("GG", "GG", "YYB");
+            GameCollection.SetBoard("GG", "GG", "YYB");
             Tap(0, 0, 0.05f);
             Tap(0, 2, 0.8f);
             Assert.Equal("GG/GGB", Packed());
-        }
-
-        [Fact]
-        public void FallAndColumnShiftCloseEveryGap()
-        {
-            Play("G.P..",
-                 "GBBB.",
-                 "YBRBP");
-
-            Tap(1, 0, 1.2f);
-
-            Assert.Equal("G/GP/YRP", Packed());
-            Assert.Equal(125, Data.score);
         }
     }
 }

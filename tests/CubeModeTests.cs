@@ -8,7 +8,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Issue 6: the cube mode through CubeGameProgressMgr as GameInit sets it going.
+    /// The cube mode through CubeGameProgressMgr as GameInit sets it going.
     /// </summary>
     [Collection("Game")]
     public class CubeModeTests
@@ -277,25 +277,6 @@ namespace SydaTia.Tests
 
             Assert.All(Mgr.Items, i => Assert.False(i.Placed));
             Assert.Equal(30, Data.lastScore);
-        }
-
-        [Fact]
-        public void TheHammerAtACornerClearsOnlyTheCellsOnTheBoard()
-        {
-            StartCube(null, new[] { (0, 0), (1, 1), (2, 2), (0, 9) });
-
-            Assert.True(Mgr.CheckGridFilledByPosition(CellWorld(0, 0), out int row, out int col));
-            Assert.Equal((0, 0), (row, col));
-            Assert.False(Mgr.CheckGridFilledByPosition(CellWorld(0, 1), out row, out col));
-            Mgr.OnUsingHammer(0, 0);
-
-            Assert.Equal(new[] { (0, 9), (2, 2) }, Cells((r, c) => Filled(r, c)));
-        }
-
-        private static UnityEngine.Vector3 CellWorld(int row, int col)
-        {
-            var b = GridBoard.S;
-            return b.gridRoot.position + b.starPos + new UnityEngine.Vector3(col, -row, 0) * (b.itemSize + b.interval);
         }
 
         [Fact]

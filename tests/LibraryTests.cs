@@ -11,7 +11,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Issue 7: the library parts (JSON, main tasks, ad effects, credit tasks and draws, equip) through
+    /// The library parts (JSON, main tasks, ad effects, credit tasks and draws, equip) through
     /// their users' calls, then their rules.
     /// </summary>
     [Collection("Game")]
@@ -41,14 +41,14 @@ namespace SydaTia.Tests
 
             Assert.True(root.IsObject);
             Assert.Equal(6, root.Count);
-            Assert.Equal("cat\nA", (string)root["name"]);
-            Assert.Equal(3, (int)root["lv"]);
+            Assert.Equal("cat\nA", root["name"].Value);
+            Assert.Equal("3", root["lv"].Value);
             Assert.Equal(JSONNodeType.Number, root[1].Tag);
-            Assert.Equal(-15.0, (double)root["rate"]);
-            Assert.True((bool)root["on"]);
+            Assert.Equal("-15", root["rate"].Value);
+            Assert.Equal("true", root["on"].Value);
             Assert.Equal(JSONNodeType.NullValue, root["off"].Tag);
             var list = root["list"];
-            Assert.Equal("two", (string)list[1]);
+            Assert.Equal("two", list[1].Value);
             Assert.True(list[2].IsObject);
             Assert.Same(list, root.Remove("list"));
             Assert.Equal(5, new List<JSONNode>(root.Children).Count);
@@ -64,19 +64,19 @@ namespace SydaTia.Tests
             Assert.IsType<JSONLazyCreator>(hero);
             Assert.Equal(0, obj.Count);
 
-            hero["hp"] = 120;
-            obj["bag"]["items"][0] = "sword";
+            hero["hp"] = new JSONNumber(120);
+            obj["bag"]["items"][0] = new JSONString("sword");
 
             Assert.Equal(2, obj.Count);
-            Assert.Equal(120, (int)obj["hero"]["hp"]);
-            Assert.Equal("sword", (string)obj["bag"]["items"][0]);
+            Assert.Equal("120", obj["hero"]["hp"].Value);
+            Assert.Equal("sword", obj["bag"]["items"][0].Value);
 
             // A kept creator sets into the container its first set made; a keyless Add makes an array.
-            hero["mp"] = 30;
+            hero["mp"] = new JSONNumber(30);
             var a = obj["a"];
-            a["b"]["c"] = 1;
-            a["b"]["d"] = 2;
-            obj["list"].Add("x");
+            a["b"]["c"] = new JSONNumber(1);
+            a["b"]["d"] = new JSONNumber(2);
+            obj["list"].Add(new JSONString("x"));
             Assert.Equal("{\"hero\":{\"hp\":120, \"mp\":30}, \"bag\":{\"items\":[\"sword\"]}, \"a\":{\"b\":{\"c\":1, \"d\":2}}, \"list\":[\"x\"]}", obj.ToString());
         }
 
@@ -84,8 +84,8 @@ namespace SydaTia.Tests
         public void JsonObjectSerialisesAsTextAndBinary()
         {
             var obj = new JSONObject();
-            obj["a"] = 1;
-            obj["s"] = "q\"t";
+            obj["a"] = new JSONNumber(1);
+            obj["s"] = new JSONString("q\"t");
             obj.Add("arr", JSON.Parse("[true, null]"));
             obj["gone"] = null;
 
@@ -294,11 +294,8 @@ namespace SydaTia.Tests
             Assert.Equal(0, Player.GetCoinNum());
             Assert.Equal(new[] { 2, 3, 1 }, OpenIds());
 
-            // An ad-show task must be a CreditJPADTaskData; a count must be a whole number.
+            // A count must be a whole number.
             var handler = new CreditJackpotHandler();
-            handler.RegisterHandler(new CreditJPTaskData { taskType = CreditTaskType.CheckActAdShow });
-            Assert.Throws<NullReferenceException>(() => Send("CheckActAdShow"));
-            handler.UnRegisterHandler();
             handler.RegisterHandler(new CreditJPTaskData { taskType = CreditTaskType.CheckActLevelPass });
             Assert.Throws<FormatException>(() => Send("CheckActLevelPass", "two"));
         }

@@ -9,7 +9,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Issue 5: the board, level and energy red packets credited by the credit server stand-in,
+    /// The board, level and energy red packets credited by the credit server stand-in,
     /// the claim button, the remote config and BonusMgr's rules.
     /// </summary>
     [Collection("Game")]
@@ -43,7 +43,7 @@ namespace SydaTia.Tests
             Settle();
             Assert.Equal("", host.Execute("click MainGamePanel m_ClassicModeBtn"));
             host.Execute("wait 3");
-            if (board.Length > 0) ClassicScene.SetBoard(board);
+            if (board.Length > 0) GameCollection.SetBoard(board);
             return host;
         }
 
@@ -91,7 +91,7 @@ namespace SydaTia.Tests
         /// </summary>
         private static void FinishLevel(GameHost host)
         {
-            ClassicScene.SetBoard("RR");
+            GameCollection.SetBoard("RR");
             Classic.AddScore(TDClassicModeLevelTable.GetData(Classic.level).score);
             host.Execute("tap 0 0");
             host.Execute("wait 6");

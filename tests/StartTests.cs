@@ -7,7 +7,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Issue 3: GameInit sets the game going and the home screen opens.
+    /// GameInit sets the game going and the home screen opens.
     /// </summary>
     [Collection("Game")]
     public class StartTests

@@ -46,17 +46,6 @@ namespace Ixberex.API
         internal virtual string ToString(string aIndent, string aPrefix) { return ToString(); }
         public virtual void Serialize(BinaryWriter aWriter) { aWriter.Write((byte)Tag); }
 
-        public static implicit operator JSONNode(string s) { return s == null ? (JSONNode)new JSONNull() : new JSONString(s); }
-        public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
-        public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
-        public static implicit operator double(JSONNode d)
-        {
-            double v;
-            return d != null && double.TryParse(d.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0;
-        }
-        public static implicit operator int(JSONNode d) { return (int)(double)d; }
-        public static implicit operator bool(JSONNode d) { return d != null && d.Value == "true"; }
-
         internal static string Escape(string aText)
         {
             var sb = new StringBuilder();
@@ -218,20 +207,7 @@ namespace Ixberex.API
             }
         }
 
-        public override int Count { get { return m_List.Count; } }
-
         public override void Add(string aKey, JSONNode aItem) { m_List.Add(aItem ?? new JSONNull()); }
-
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= m_List.Count)
-                return null;
-            JSONNode tmp = m_List[aIndex];
-            m_List.RemoveAt(aIndex);
-            return tmp;
-        }
-
-        public override JSONNode Remove(JSONNode aNode) { return m_List.Remove(aNode) ? aNode : null; }
 
         public override IEnumerable<JSONNode> Children { get { return m_List; } }
 
