@@ -6,10 +6,6 @@ namespace SydaTia.Game
 	public enum AdType
 	{
 		DoubleIncome,
-		OfflineDoubleIncome,
-		HP,
-		SummonCount,
-		SpawnSpeed,
 		InstantMethod,
 	}
 }

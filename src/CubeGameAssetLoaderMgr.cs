@@ -12,7 +12,14 @@ namespace SydaTia.Game
 
         public AssetLoader cubeItemLoader
         {
-            get { return m_CubeItemLoader ?? (m_CubeItemLoader = new AssetLoader("Cube/CubeGridItem")); }
+            get
+            {
+                if (m_CubeItemLoader == null)
+                {
+                    m_CubeItemLoader = new AssetLoader("Cube/CubeGridItem");
+                }
+                return m_CubeItemLoader;
+            }
         }
 
         public class AssetLoader

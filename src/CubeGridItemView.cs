@@ -14,11 +14,13 @@ namespace SydaTia.Game
         [SerializeField]
         private Sprite[] m_Sprites;
 
-        public GridItemType Type { get; private set; }
+        private GridItemType m_Type;
+
+        public GridItemType Type { get { return m_Type; } }
 
         public void SetSprit(GridItemType type)
         {
-            Type = type;
+            m_Type = type;
             if (m_Renderer != null && m_Sprites != null && (int)type < m_Sprites.Length)
                 m_Renderer.sprite = m_Sprites[(int)type];
         }

@@ -9,57 +9,70 @@ namespace SydaTia.Game
     /// </summary>
     public class CubeItem
     {
+        private int m_Index;
+        private CubeItemView m_View;
         private CubeItemData m_Data;
         private GridItemType m_Color;
+        private bool m_Placed;
         private int m_TargetRow = -1;
         private int m_TargetCol = -1;
 
         public CubeItem(int index, CubeItemView view)
         {
-            Index = index;
-            View = view;
+            m_Index = index;
+            m_View = view;
             view.SetItem(this);
         }
 
-        public int Index { get; private set; }
-        public CubeItemView View { get; private set; }
-        public CubeItemData Data => m_Data;
-        public GridItemType Color => m_Color;
-        public bool Placed { get; private set; }
+        public int Index { get { return m_Index; } }
+        public CubeItemView View { get { return m_View; } }
+        public CubeItemData Data { get { return m_Data; } }
+        public GridItemType Color { get { return m_Color; } }
+        public bool Placed { get { return m_Placed; } }
 
         /// <summary>
         /// Whether this piece fits anywhere on the board.
         /// </summary>
-        public bool CanPut => !Placed && TMonoSingleton<CubeGameProgressMgr>.S.FitsAnywhere(m_Data);
+        public bool CanPut
+        {
+            get { return !m_Placed && TMonoSingleton<CubeGameProgressMgr>.S.FitsAnywhere(m_Data); }
+        }
 
         /// <summary>
         /// Whether the last drag point lets the piece drop where it is.
         /// </summary>
-        public bool CanPlace => m_TargetRow >= 0 && TMonoSingleton<CubeGameProgressMgr>.S.Fits(m_Data, m_TargetRow, m_TargetCol);
-        public int TargetRow => m_TargetRow;
-        public int TargetCol => m_TargetCol;
+        public bool CanPlace
+        {
+            get { return m_TargetRow >= 0 && TMonoSingleton<CubeGameProgressMgr>.S.Fits(m_Data, m_TargetRow, m_TargetCol); }
+        }
+        public int TargetRow { get { return m_TargetRow; } }
+        public int TargetCol { get { return m_TargetCol; } }
 
         public void Set(CubeItemData data, GridItemType color)
         {
             m_Data = data;
             m_Color = color;
-            Placed = false;
+            m_Placed = false;
             m_TargetRow = m_TargetCol = -1;
             View.gameObject.SetActive(true);
             View.HideAll();
             for (int r = 0; r < data.Row; r++)
+            {
                 for (int c = 0; c < data.Col; c++)
+                {
                     if (data.IsFilled(r, c))
                     {
                         View.GridItems[r, c].SetSprit(color);
                         View.GridItems[r, c].Show();
                     }
+                }
+            }
             View.DoOnPoniterUp();
         }
 
         public void OnPlaced()
         {
-            Placed = true;
+            m_Placed = true;
             View.DoOnPoniterUp();
             View.HideAll();
             View.gameObject.SetActive(false);

@@ -30,7 +30,10 @@ namespace SydaTia.Game
 		public void OptimizeSkin()
 		{
 			var skeleton = skeletonAnimation.Skeleton;
-			m_CollectedSkin = m_CollectedSkin ?? new Skin("Collected skin");
+			if (m_CollectedSkin == null)
+			{
+				m_CollectedSkin = new Skin("Collected skin");
+			}
 			m_CollectedSkin.Clear();
 			if (skeleton.Data.DefaultSkin != null)
 				m_CollectedSkin.AddAttachments(skeleton.Data.DefaultSkin);

@@ -26,7 +26,10 @@ namespace SydaTia.Game
         {
             get
             {
-                if (m_Rows == null) m_Rows = JsonMapper.ToObject<List<Row>>((Resources.Load("TDRewardTable") as TextAsset).text);
+                if (m_Rows == null)
+                {
+                    m_Rows = JsonMapper.ToObject<List<Row>>((Resources.Load("TDRewardTable") as TextAsset).text);
+                }
                 return m_Rows;
             }
         }

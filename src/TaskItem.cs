@@ -67,7 +67,10 @@ namespace SydaTia.Game
 			if (!m_IsFinished && m_Checker.IsFinished())
 			{
 				m_IsFinished = true;
-				m_OnStateChanged?.Invoke(this);
+				if (m_OnStateChanged != null)
+				{
+					m_OnStateChanged(this);
+				}
 			}
 		}
 

@@ -17,7 +17,10 @@ namespace Ixberex
         /// </summary>
         public void Init()
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CREDIT_SERVER_URL"))) Log.e("CREDIT_SERVER_URL is not set: no credit server");
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CREDIT_SERVER_URL")))
+            {
+                Log.e("CREDIT_SERVER_URL is not set: no credit server");
+            }
             TSingleton<CreditRemoteConfMgr>.S.Init(ChannelId);
             Call(Request("user/guest"), d =>
             {
@@ -68,7 +71,11 @@ namespace Ixberex
         /// </summary>
         public static RequestHelper Request(string path, JsonData body = null)
         {
-            string url = Environment.GetEnvironmentVariable("CREDIT_SERVER_URL") ?? "";
+            string url = Environment.GetEnvironmentVariable("CREDIT_SERVER_URL");
+            if (url == null)
+            {
+                url = "";
+            }
             return new RequestHelper
             {
                 Uri = url.TrimEnd('/') + "/" + path,
@@ -86,8 +93,14 @@ namespace Ixberex
             RestClient.Request(request).Then(res =>
             {
                 JsonData j = res.StatusCode == 200 && string.IsNullOrEmpty(res.Error) ? JsonMapper.ToObject(res.Text) : null;
-                if (j != null && (bool)j["success"]) onData(j["data"]);
-                else Log.e(what + res.StatusCode + " " + res.Error + " " + res.Text);
+                if (j != null && (bool)j["success"])
+                {
+                    onData(j["data"]);
+                }
+                else
+                {
+                    Log.e(what + res.StatusCode + " " + res.Error + " " + res.Text);
+                }
             }, e => Log.e(what + e.Message)).Catch(e => Log.e(what + e.Message));
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Ixberex
 {
     /// <summary>
-    /// The saved data of type T: loaded from SaveDir/T.json at first use (or new when there is no
+    /// The saved data of type T: loaded from persistentDataPath/T.json at first use (or new when there is no
     /// file) and saved there when marked dirty.
     /// </summary>
     public static class DataClassHandler<T> where T : DataDirtyHandler, new()
@@ -60,7 +60,11 @@ namespace Ixberex
                 }
             }
             s_IsNew = loaded == null;
-            s_Data = loaded ?? new T();
+            if (loaded == null)
+            {
+                loaded = new T();
+            }
+            s_Data = loaded;
             s_Data.SetDirtyRecorder(new DataDirtyRecorder(name, s_Data));
         }
     }

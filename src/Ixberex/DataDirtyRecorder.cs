@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Ixberex
 {
     /// <summary>
-    /// Saves a root data object as JSON to SaveDir/name.json each time it is set dirty.
+    /// Saves a root data object as JSON to persistentDataPath/name.json each time it is set dirty.
     /// </summary>
     public class DataDirtyRecorder
     {
@@ -21,14 +21,13 @@ namespace Ixberex
 
         public static string PathOf(string name)
         {
-            return Path.Combine(EngineHost.SaveDir, name + ".json");
+            return Path.Combine(Application.persistentDataPath, name + ".json");
         }
 
         public void SetDirty()
         {
             try
             {
-                Directory.CreateDirectory(EngineHost.SaveDir);
                 File.WriteAllText(PathOf(m_Name), JsonMapper.ToJson(m_Root));
             }
             catch (Exception e)

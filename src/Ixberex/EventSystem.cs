@@ -42,12 +42,16 @@ namespace Ixberex
             {
                 return;
             }
+            if (args == null)
+            {
+                args = new object[0];
+            }
             // Handlers may unregister while the event is sent; one removed meanwhile is skipped.
             foreach (var h in list.ToArray())
             {
                 if (list.Contains(h))
                 {
-                    h(id, args ?? new object[0]);
+                    h(id, args);
                 }
             }
         }

@@ -25,7 +25,12 @@ namespace Ixberex
 
         public static RectTransform rectTransform(this Component c)
         {
-            return c.transform as RectTransform ?? c.GetComponent<RectTransform>();
+            RectTransform rt = c.transform as RectTransform;
+            if (rt == null)
+            {
+                rt = c.GetComponent<RectTransform>();
+            }
+            return rt;
         }
     }
 }

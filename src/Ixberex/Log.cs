@@ -12,11 +12,6 @@ namespace Ixberex
             Console.Error.WriteLine("[I] " + msg);
         }
 
-        public static void w(object msg)
-        {
-            Console.Error.WriteLine("[W] " + msg);
-        }
-
         public static void e(object msg)
         {
             Console.Error.WriteLine("[E] " + msg);

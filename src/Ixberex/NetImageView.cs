@@ -7,6 +7,12 @@ namespace Ixberex
     /// </summary>
     public class NetImageView : MonoBehaviour
     {
-        public string imageUrl { get; set; }
+        private string m_ImageUrl;
+
+        public string imageUrl
+        {
+            get { return m_ImageUrl; }
+            set { m_ImageUrl = value; }
+        }
     }
 }

@@ -19,7 +19,11 @@ namespace Ixberex
             AbstractPanel panel = GetOrCreate(uiId.ToString());
             if (panel != null)
             {
-                panel.OpenByMgr(args ?? new object[0]);
+                if (args == null)
+                {
+                    args = new object[0];
+                }
+                panel.OpenByMgr(args);
             }
             return panel;
         }

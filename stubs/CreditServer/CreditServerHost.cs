@@ -1,10 +1,10 @@
 // Stands in for the game's credit server (cash-out missions, guest user, remote config), which is not here.
 // Plain HTTP on a free loopback port, one user, state kept in memory:
 //   GET  /config?key=K&channel=C  {"success":true,"data":{"v":"<value>"}} from remote_config.json beside it; unknown key {"success":false}
-//   GET  /user/guest              {"success":true,"data":{"id","nickname","headImgurl","balance"}}
-//   POST /mission/submit          {"missionId","amount","a","b"}         → data {"amount","recordId","balance"}
-//   POST /mission/multiple        {"missionId","recordId","multiple"}    → data {"amount" (the extra),"recordId","balance"}
-// Amounts and the balance are in hundredths.
+//   GET  /user/guest              {"success":true,"data":{"id","nickname","headImgurl"}}
+//   POST /mission/submit          {"missionId","amount","a","b"}         → data {"amount","recordId"}
+//   POST /mission/multiple        {"missionId","recordId","multiple"}    → data {"amount" (the extra),"recordId"}
+// Amounts are in hundredths.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,16 +16,14 @@ using System.Threading.Tasks;
 
 namespace CreditServer
 {
-    public sealed class CreditServerHost : IDisposable
+    public sealed class CreditServerHost
     {
         private readonly HttpListener m_Listener = new HttpListener();
         private readonly Dictionary<string, string> m_Config = new Dictionary<string, string>();
         private readonly Dictionary<string, long> m_Records = new Dictionary<string, long>();
         private readonly object m_Lock = new object();
-        private long m_Balance;
 
         public string Url { get; private set; }
-        public long Balance { get { lock (m_Lock) return m_Balance; } }
 
         /// <summary>Starts on a free loopback port; configFile defaults to remote_config.json beside the stand-in.</summary>
         public static CreditServerHost Start(string configFile = null)
@@ -78,7 +76,7 @@ namespace CreditServer
                     if (!m_Config.TryGetValue(req.QueryString["key"] ?? "", out v)) return new { success = false };
                     return new { success = true, data = new { v } };
                 case "/user/guest":
-                    return new { success = true, data = new { id = "guest_1", nickname = "游客1001", headImgurl = "", balance = m_Balance } };
+                    return new { success = true, data = new { id = "guest_1", nickname = "游客1001", headImgurl = "" } };
                 case "/mission/submit":
                     long amount = body.GetProperty("amount").GetInt64();
                     string id = "r" + (m_Records.Count + 1);
@@ -94,13 +92,7 @@ namespace CreditServer
 
         private object Credit(long amount, string recordId)
         {
-            m_Balance += amount;
-            return new { success = true, data = new { amount, recordId, balance = m_Balance } };
-        }
-
-        public void Dispose()
-        {
-            try { m_Listener.Stop(); m_Listener.Close(); } catch (Exception) { }
+            return new { success = true, data = new { amount, recordId } };
         }
     }
 }

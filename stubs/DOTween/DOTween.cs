@@ -45,8 +45,6 @@ namespace DG.Tweening
         internal abstract void Begin();
         internal abstract void Goto(float t);
 
-        public void Kill() => m_Killed = true;
-
         // Advances by dt; true when every loop has run.
         internal bool Tick(float dt)
         {

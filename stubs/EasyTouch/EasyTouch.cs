@@ -18,8 +18,6 @@ namespace HedgehogTeam.EasyTouch
 
         public static void RaiseTouchStart(Vector2 screenPos, bool overGui = false) { Raise(On_TouchStart, screenPos, overGui); }
         public static void RaiseTouchUp(Vector2 screenPos, bool overGui = false) { Raise(On_TouchUp, screenPos, overGui); }
-        public static void RaiseDrag(Vector2 screenPos, Vector2 startPos, bool overGui = false) =>
-            On_Drag?.Invoke(new Gesture { position = screenPos, startPosition = startPos, isOverGui = overGui });
 
         static void Raise(Action<Gesture> handlers, Vector2 pos, bool overGui)
         {

@@ -16,9 +16,6 @@ namespace Proyecto26
         public string Uri;
         public string Method = "GET";
         public string BodyString;
-        public string ContentType = "application/json";
-        public Dictionary<string, string> Headers = new Dictionary<string, string>();
-        public int? Timeout;
     }
 
     public class ResponseHelper
@@ -28,24 +25,11 @@ namespace Proyecto26
         public string Text;
     }
 
-    public class RequestException : Exception
-    {
-        public readonly bool IsHttpError;
-        public readonly long StatusCode;
-        public readonly string Response;
-        public RequestException(string message, bool isHttpError, long statusCode, string response) : base(message)
-        {
-            IsHttpError = isHttpError;
-            StatusCode = statusCode;
-            Response = response;
-        }
-    }
-
     public static class RestClient
     {
         static readonly HttpClient s_Http = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
-        // A network failure or a status >= 400 rejects with a RequestException; other answers resolve.
+        // A network failure or a status >= 400 rejects with an Exception; other answers resolve.
         public static IPromise<ResponseHelper> Request(RequestHelper options)
         {
             var promise = new Promise<ResponseHelper>();
@@ -56,8 +40,8 @@ namespace Proyecto26
                 ResponseHelper res = null;
                 Exception err = null;
                 try { res = await Send(options); }
-                catch (Exception e) { err = new RequestException(e.Message, false, 0, null); }
-                if (res != null && res.StatusCode >= 400) err = new RequestException(res.Error, true, res.StatusCode, res.Text);
+                catch (Exception e) { err = e; }
+                if (res != null && res.StatusCode >= 400) err = new Exception(res.Error);
                 EngineHost.Post(() =>
                 {
                     if (generation != EngineHost.s_Generation) return;
@@ -71,13 +55,9 @@ namespace Proyecto26
         static async Task<ResponseHelper> Send(RequestHelper o)
         {
             using (var msg = new HttpRequestMessage(new HttpMethod(o.Method ?? "GET"), o.Uri))
-            using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(o.Timeout ?? 30)))
+            using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30)))
             {
-                if (o.BodyString != null) msg.Content = new StringContent(o.BodyString, Encoding.UTF8, o.ContentType ?? "application/json");
-                if (o.Headers != null)
-                    foreach (var h in o.Headers)
-                        if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value) && msg.Content != null)
-                            msg.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                if (o.BodyString != null) msg.Content = new StringContent(o.BodyString, Encoding.UTF8, "application/json");
                 using (var answer = await s_Http.SendAsync(msg, cts.Token))
                 {
                     var data = await answer.Content.ReadAsByteArrayAsync();
@@ -97,16 +77,12 @@ namespace RSG
 {
     public interface IPromise
     {
-        IPromise Then(Action onResolved);
-        IPromise Then(Action onResolved, Action<Exception> onRejected);
         IPromise Catch(Action<Exception> onRejected);
     }
 
     public interface IPromise<T>
     {
-        IPromise Then(Action<T> onResolved);
         IPromise Then(Action<T> onResolved, Action<Exception> onRejected);
-        IPromise Catch(Action<Exception> onRejected);
     }
 
     public class Promise<T> : IPromise<T>
@@ -140,7 +116,6 @@ namespace RSG
             p.Resolve(null);
         }
 
-        public IPromise Then(Action<T> onResolved) => Then(onResolved, null);
         public IPromise Then(Action<T> onResolved, Action<Exception> onRejected)
         {
             var p = new Promise();
@@ -151,9 +126,5 @@ namespace RSG
         public IPromise Catch(Action<Exception> onRejected) => Then(null, onRejected);
     }
 
-    public class Promise : Promise<object>, IPromise
-    {
-        public IPromise Then(Action onResolved) => Then(onResolved, null);
-        public IPromise Then(Action onResolved, Action<Exception> onRejected) => Then(v => onResolved?.Invoke(), onRejected);
-    }
+    public class Promise : Promise<object>, IPromise { }
 }

@@ -74,7 +74,6 @@ namespace Spine
             SetSlotsToSetupPose();
         }
 
-        public void SetSkin(string skinName) => SetSkin(Data.FindSkin(skinName));
         public void SetSkin(Skin newSkin)
         {
             Skin = newSkin;
@@ -121,8 +120,6 @@ namespace Spine
             m_Owner = owner;
             s_States.Add(this);
         }
-
-        public TrackEntry GetCurrent(int trackIndex) => trackIndex < m_Tracks.Count ? m_Tracks[trackIndex] : null;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
@@ -176,25 +173,20 @@ namespace Spine.Unity
     public class SpineSkin : SpineAttributeBase { }
     public class SpineAttachment : SpineAttributeBase { public SpineAttachment(string slotField = "", string skinField = "") { } }
 
-    public class SkeletonAnimation : MonoBehaviour, IHasSkeletonDataAsset
+    public class SkeletonAnimation : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
         Skeleton m_Skeleton;
         AnimationState m_State;
 
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
         public Skeleton Skeleton => m_Skeleton ?? (m_Skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(true) : new SkeletonData()));
         public AnimationState AnimationState => m_State ?? (m_State = new AnimationState(this));
     }
 
-    public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic, IHasSkeletonDataAsset
+    public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        Skeleton m_Skeleton;
         AnimationState m_State;
 
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
-        public Skeleton Skeleton => m_Skeleton ?? (m_Skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(true) : new SkeletonData()));
         public AnimationState AnimationState => m_State ?? (m_State = new AnimationState(this));
     }
 }

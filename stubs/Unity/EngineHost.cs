@@ -21,9 +21,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static string s_SaveDir;
         internal static bool s_Loading;
-        internal static double s_Time, s_Unscaled, s_Delta, s_UnscaledDelta;
-        internal static float s_TimeScale = 1f;
-        internal static int s_Frame, s_Generation, s_Busy;
+        internal static double s_Time, s_Delta;
+        internal static int s_Generation, s_Busy;
 
         public static event Action Resetting;
 
@@ -63,9 +62,7 @@ namespace UnityEngine
             Input.s_Next.Clear();
             Input.s_Now.Clear();
             s_Loading = false;
-            s_Time = s_Unscaled = s_Delta = s_UnscaledDelta = 0;
-            s_Frame = 0;
-            s_TimeScale = 1f;
+            s_Time = s_Delta = 0;
             s_Generation++;
             Random.InitState(0);
             PlayerPrefs.Load();
@@ -105,10 +102,7 @@ namespace UnityEngine
 
         public static void Step()
         {
-            s_Frame++;
-            s_UnscaledDelta = FrameStep;
-            s_Unscaled += FrameStep;
-            s_Delta = FrameStep * s_TimeScale;
+            s_Delta = FrameStep;
             s_Time += s_Delta;
             lock (Input.s_Next)
             {
@@ -198,8 +192,8 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
         }
 
-        // Destroy takes effect at the end of the frame (or after t seconds).
-        internal static void Destroy(Object obj, float t) { if (obj != null) s_Doomed.Add(new KeyValuePair<Object, double>(obj, s_Time + t)); }
+        // Destroy takes effect at the end of the frame.
+        internal static void Destroy(Object obj) { if (obj != null) s_Doomed.Add(new KeyValuePair<Object, double>(obj, s_Time)); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -246,11 +240,7 @@ namespace UnityEngine
     {
         public static float time => (float)EngineHost.s_Time;
         public static float deltaTime => (float)EngineHost.s_Delta;
-        public static float unscaledTime => (float)EngineHost.s_Unscaled;
-        public static float unscaledDeltaTime => (float)EngineHost.s_UnscaledDelta;
-        public static float realtimeSinceStartup => (float)EngineHost.s_Unscaled;
-        public static int frameCount => EngineHost.s_Frame;
-        public static float timeScale { get => EngineHost.s_TimeScale; set => EngineHost.s_TimeScale = value; }
+        public static float realtimeSinceStartup => (float)EngineHost.s_Time;
     }
 
     // Keys pressed by the host are down during the next frame only.
@@ -263,8 +253,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        F = 102,
     }
 }

@@ -89,7 +89,6 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -119,7 +118,7 @@ namespace UnityEngine
     #endregion
 
     #region data
-    // Kept in SaveDir/PlayerPrefs.json (written on each change) as key: "i:" int, "f:" float or "s:" string.
+    // Kept in SaveDir/PlayerPrefs.json (written on each change) as key: "i:" int.
     public static class PlayerPrefs
     {
         static Dictionary<string, string> s_Data;
@@ -143,13 +142,7 @@ namespace UnityEngine
         static void Set(string key, char type, IFormattable value) { D[key] = type + ":" + value.ToString(null, CultureInfo.InvariantCulture); Save(); }
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static void SetInt(string key, int value) => Set(key, 'i', value);
-        public static void SetFloat(string key, float value) => Set(key, 'f', value);
-        public static void SetString(string key, string value) { D[key] = "s:" + value; Save(); }
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
     }
 
     // An asset the host registered at the path, else a text file <app>/Resources/<path>.* as a TextAsset.
@@ -167,8 +160,6 @@ namespace UnityEngine
                 if (Path.GetFileNameWithoutExtension(f) == name) return new TextAsset(File.ReadAllText(f)) { name = name };
             return null;
         }
-
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public class TextAsset : Object
@@ -188,7 +179,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
     }
@@ -230,7 +220,6 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Sprite : Object { }
@@ -246,8 +235,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal virtual bool NeedsRect => false;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
@@ -38,7 +37,6 @@ namespace UnityEngine
                 if (value) EngineHost.Wake(mb); else EngineHost.Sleep(mb);
             }
         }
-        public bool isActiveAndEnabled => !m_Disabled && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

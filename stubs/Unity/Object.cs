@@ -28,10 +28,8 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static void Destroy(Object obj) => EngineHost.Destroy(obj, 0);
-        public static void Destroy(Object obj, float t) => EngineHost.Destroy(obj, t);
+        public static void Destroy(Object obj) => EngineHost.Destroy(obj);
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -57,7 +55,6 @@ namespace UnityEngine
 
         #region Instantiate
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
 
         // Clones the object tree and its components without the life cycle, copies the serialized fields
@@ -192,7 +189,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_PrefabRoot;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -202,7 +198,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
         internal bool isPrefab
@@ -223,26 +218,12 @@ namespace UnityEngine
             if (was != EngineHost.IsLive(this) && !EngineHost.s_Loading) EngineHost.Propagate(this, !was);
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (var go in EngineHost.s_Objects)
-                if (go.name == name && EngineHost.IsLive(go)) return go;
-            return null;
-        }
-
         #region components
         public T GetComponent<T>()
         {
             foreach (var c in m_Components)
                 if (c is T t && !c.m_Destroyed) return t;
             return default(T);
-        }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in m_Components)
-                if (c is T t && !c.m_Destroyed) list.Add(t);
-            return list.ToArray();
         }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -258,7 +239,8 @@ namespace UnityEngine
         static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
         {
             if (!includeInactive && !go.activeInHierarchy) return;
-            list.AddRange(go.GetComponents<T>());
+            foreach (var c in go.m_Components)
+                if (c is T t && !c.m_Destroyed) list.Add(t);
             foreach (var child in go.m_Transform.m_Children) Collect(child.m_GameObject, list, includeInactive);
         }
         public T GetComponentInParent<T>()

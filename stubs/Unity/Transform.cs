@@ -32,8 +32,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -53,7 +51,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        [SerializeField] internal Vector2 m_SizeDelta = new Vector2(100, 100);
         internal RectTransform() { }
 
         public Vector2 anchoredPosition
@@ -61,6 +58,5 @@ namespace UnityEngine
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
         }
-        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
     }
 }

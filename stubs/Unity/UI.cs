@@ -6,9 +6,6 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : Behaviour
     {
-        public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => (RectTransform)transform;
         internal override bool NeedsRect => true;
     }
 
