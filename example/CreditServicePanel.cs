@@ -10,7 +10,8 @@ namespace SydaTia.Example
     /// </summary>
     public class CreditServicePanel : AbstractPanel
     {
-        [SerializeField] private Button m_CloseBtn;
+        // Filled by the scene, as Unity fills a serialized field.
+        [SerializeField] private Button m_CloseBtn = null;
 
         protected override void OnUIInit()
         {

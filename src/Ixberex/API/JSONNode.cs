@@ -199,15 +199,22 @@ namespace Ixberex.API
             get { return aIndex < 0 || aIndex >= m_List.Count ? null : m_List[aIndex]; }
             set
             {
+                if (value == null)
+                    value = new JSONNull();
                 // An index past the end appends.
                 if (aIndex < 0 || aIndex >= m_List.Count)
-                    Add(value);
+                    m_List.Add(value);
                 else
-                    m_List[aIndex] = value ?? new JSONNull();
+                    m_List[aIndex] = value;
             }
         }
 
-        public override void Add(string aKey, JSONNode aItem) { m_List.Add(aItem ?? new JSONNull()); }
+        public override void Add(string aKey, JSONNode aItem)
+        {
+            if (aItem == null)
+                aItem = new JSONNull();
+            m_List.Add(aItem);
+        }
 
         public override IEnumerable<JSONNode> Children { get { return m_List; } }
 
