@@ -323,24 +323,24 @@ namespace Ixberex.API
         public override JSONNode this[string aKey]
         {
             get { return m_Container != null ? m_Container[aKey] : new JSONLazyCreator(this, aKey); }
-            set { Container(new JSONObject())[aKey] = value; }
+            set { Container(false)[aKey] = value; }
         }
 
         public override JSONNode this[int aIndex]
         {
             get { return m_Container != null ? m_Container[aIndex] : null; }
-            set { Container(new JSONArray())[aIndex] = value; }
+            set { Container(true)[aIndex] = value; }
         }
 
-        public override void Add(string aKey, JSONNode aItem) { Container(new JSONObject()).Add(aKey, aItem); }
-        public override void Add(JSONNode aItem) { Container(new JSONArray()).Add(aItem); }
+        public override void Add(string aKey, JSONNode aItem) { Container(false).Add(aKey, aItem); }
+        public override void Add(JSONNode aItem) { Container(true).Add(aItem); }
 
-        private JSONNode Container(JSONNode aNew)
+        private JSONNode Container(bool aArray)
         {
             if (m_Container == null)
             {
-                m_Container = aNew;
-                m_Node.Add(m_Key, aNew);
+                m_Container = aArray ? (JSONNode)new JSONArray() : new JSONObject();
+                m_Node.Add(m_Key, m_Container);
             }
             return m_Container;
         }
