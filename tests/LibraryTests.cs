@@ -50,6 +50,12 @@ namespace SydaTia.Tests
             var list = root["list"];
             Assert.Equal("two", list[1].Value);
             Assert.True(list[2].IsObject);
+            Assert.Equal(3, list.Count);
+            var arr = JSON.Parse("[1, 2, 3]");
+            Assert.Null(arr.Remove(9));
+            Assert.Same(arr[1], arr.Remove(arr[1]));
+            Assert.Equal("1", arr.Remove(0).Value);
+            Assert.Equal("[3]", arr.ToString());
             Assert.Same(list, root.Remove("list"));
             Assert.Equal(5, new List<JSONNode>(root.Children).Count);
             Assert.Throws<FormatException>(() => JSON.Parse("{\"a\": }"));

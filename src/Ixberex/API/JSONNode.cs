@@ -216,6 +216,27 @@ namespace Ixberex.API
             m_List.Add(aItem);
         }
 
+        public override int Count
+        {
+            get { return m_List.Count; }
+        }
+
+        public override JSONNode Remove(int aIndex)
+        {
+            if (aIndex < 0 || aIndex >= m_List.Count)
+                return null;
+            JSONNode tmp = m_List[aIndex];
+            m_List.RemoveAt(aIndex);
+            return tmp;
+        }
+
+        public override JSONNode Remove(JSONNode aNode)
+        {
+            if (!m_List.Remove(aNode))
+                return null;
+            return aNode;
+        }
+
         public override IEnumerable<JSONNode> Children { get { return m_List; } }
 
         public override string ToString()
