@@ -50,6 +50,7 @@ namespace SydaTia.Game
 		public void Init(){
 			m_IsDead = false;
 			m_IsMoving = false;
+			m_MoveTargetPrepared = false;
 			isChecked = false;
 			isMatched = false;
 			isContainBonus = false;
@@ -59,13 +60,14 @@ namespace SydaTia.Game
 
 		/// <summary>
 		/// Any bonus child is destroyed immediately so it is not recycled with the tile. A dead
-		/// tile ignores later move calls.
+		/// tile ignores later move calls, and its tweens are finished so none runs on in the pool.
 		/// </summary>
 		public void Kill(bool playSound = true){
 			if (playSound) {
 				TMonoSingleton<AudioMgr>.S.PlaySoundShoot ("clear_normal");
 			}
 			m_IsDead = true;
+			transform.DOKill (true);
 			var bonus = GetComponentInChildren<BonusItem> ();
 			if (bonus != null)
 				GameObject.DestroyImmediate (bonus.gameObject);

@@ -261,13 +261,15 @@ namespace SydaTia.Game
         {
             SetPropCount();
 
-            m_LevelCompleteText.gameObject.SetActive(false);
-            m_ScoreText.text = GameDataMgr.S.GetClassicModeData().score.ToString();
-            // The bar restarts empty and fills again on the next OnAddScore.
-            m_ScoreProgressBar.fillAmount = 0f;
+            int score = GameDataMgr.S.GetClassicModeData().score;
             int level = GameDataMgr.S.GetClassicModeData().level;
+            int targetScore = TDClassicModeLevelTable.GetData(level).score;
+            // The bar and the complete text show the saved score, as OnAddScore does.
+            m_LevelCompleteText.gameObject.SetActive(score >= targetScore);
+            m_ScoreText.text = score.ToString();
+            m_ScoreProgressBar.fillAmount = (float)score / (float)targetScore;
             m_LevelText.text = level.ToString();
-            m_TargetScoreText.text = TDClassicModeLevelTable.GetData(level).score.ToString();
+            m_TargetScoreText.text = targetScore.ToString();
         }
 
         private void SetPropCount()

@@ -152,6 +152,9 @@ namespace SydaTia.Game
                     }
                 }
             }
+
+            // The new colours get a new hint, or end the level when no group is left.
+            CheckAvailable();
         }
 
         /// <summary>
@@ -219,10 +222,9 @@ namespace SydaTia.Game
                 yield return new WaitForSeconds(columeMoveDuration);
             }
 
-            // CheckAvailable may end the level and set INIT; SetState(IDLE) right after then
-            // overrides that state.
-            CheckAvailable();
+            // IDLE is set first, so the INIT that CheckAvailable sets when the level ends stays.
             SetState(State.IDLE);
+            CheckAvailable();
         }
 
         /// <summary>

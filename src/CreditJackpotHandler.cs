@@ -163,10 +163,10 @@ namespace SydaTia.Game
 
         public void ResetDaily()
         {
-            // Both collections are cleared so they stay in step. The call builds the dictionary
-            // first if it does not exist yet.
-            lstItemRecords.Clear();
+            // Both collections are cleared so they stay in step. The call builds the dictionary,
+            // and the list if loading left it null, before either is cleared.
             GetDrawItemRecords().Clear();
+            lstItemRecords.Clear();
             dailyCount = TDCreditConstTable.GetKeyInt("DAILY_DRAW_LIMIT");
             dailyBreakCount = TDCreditConstTable.GetKeyInt("DAILY_BREAK_DRAW_LIMIT");
             SetDataDirty();

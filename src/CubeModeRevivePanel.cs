@@ -31,6 +31,8 @@ namespace SydaTia.Game
         private Button m_SkipBtn;
         #endregion
 
+        private Coroutine m_CountDownCoroutine;
+
         protected override void OnUIInit()
         {
             base.OnUIInit();
@@ -40,12 +42,15 @@ namespace SydaTia.Game
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("default_Btn");
                 TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("Reborn", "PutMatch");
 
-                // Revive runs only in the ad's completion callback. The panel hides right away
-                // without waiting for the ad result.
+                // Revive runs only in the ad's completion callback; a failed ad opens the game-over
+                // panel. The panel hides right away without waiting for the ad result.
                 TSingleton<AdHelper>.S.ShowRewardAD(() =>
                 {
                     TMonoSingleton<CubeGameProgressMgr>.S.Revive();
-                }, "Reward", null, "Reward0");
+                }, "Reward", () =>
+                {
+                    TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GameOverPanel);
+                }, "Reward0");
 
                 HideSelfWithAnim();
             });
@@ -68,13 +73,13 @@ namespace SydaTia.Game
 
             m_ScoreValueText.text = TMonoSingleton<CubeGameProgressMgr>.S.Score.ToString();
 
-            StartCoroutine(CountDown());
+            m_CountDownCoroutine = StartCoroutine(CountDown());
         }
 
         protected override void OnPanelHideComplete()
         {
             base.OnPanelHideComplete();
-            StopCoroutine(CountDown());
+            StopCoroutine(m_CountDownCoroutine);
         }
 
         /// <summary>

@@ -47,7 +47,8 @@ namespace SydaTia.Game
 
 		public override float GetProgressPercent ()
 		{
-			return float.Parse(GetCurrentValue()) / m_Level;
+			float current;
+			return float.TryParse(GetCurrentValue(), out current) ? current / m_Level : 0f;
 		}
 	}
 }

@@ -31,6 +31,11 @@ namespace SydaTia.Game
         /// </summary>
         private bool m_CanUseHammer;
 
+        /// <summary>
+        /// True from a smash's release until its swing ends, while its hammer is not yet spent.
+        /// </summary>
+        private bool m_IsSwinging;
+
         public void OnDrag(PointerEventData eventData)
         {
             if (!m_CanUseHammer)
@@ -50,6 +55,13 @@ namespace SydaTia.Game
         public void OnPointerDown(PointerEventData eventData)
         {
             TMonoSingleton<AudioMgr>.S.PlaySound("default_Btn");
+
+            // A press during a swing is ignored, so one hammer never smashes twice.
+            if (m_IsSwinging)
+            {
+                m_CanUseHammer = false;
+                return;
+            }
 
             var hammerCount = TSingleton<GameDataMgr>
                 .S
@@ -96,6 +108,7 @@ namespace SydaTia.Game
                     .CheckGridFilledByPosition(hammerWorldPos, out row, out col))
             {
                 m_Anim.Play();
+                m_IsSwinging = true;
                 StartCoroutine(UseHammer(row, col));
             }
             else
@@ -114,6 +127,7 @@ namespace SydaTia.Game
 
             // Count drops only after the smash is applied.
             TSingleton<GameDataMgr>.S.GetCubeModeData().OnHammerCountRefresh(-1);
+            m_IsSwinging = false;
 
             m_HammerRect.localPosition = Vector3.zero;
             m_HammerImg.enabled = false;

@@ -206,6 +206,12 @@ namespace SydaTia.Tests
             Assert.False(select.gameObject.activeSelf);
             Assert.False(TMonoSingleton<ClassicModeMgr>.S.IsUsingClickToChangeProp);
             Assert.Contains("m_ClickChangeText: 0", Show());
+
+            // A refreshed board with no group left ends the level.
+            GameCollection.SetBoard("B");
+            Data.AddRefreshPropCount(1);
+            m_Host.Execute("click ClassicModeGamePanel m_RefreshItemBtn");
+            Assert.True(TMonoSingleton<ClassicModeMgr>.S.IsLevelComplete);
         }
 
         [Fact]
@@ -289,8 +295,9 @@ namespace SydaTia.Tests
             Assert.Equal(100, TileCount());
             Assert.Equal(0, Data.score);
 
-            // A new game again: no panel, the board is dealt at once.
-            TSingleton<GameWorldMgr>.S.OnEnterHome();
+            // The restart is saved: a new game again, no panel, the board is dealt at once.
+            m_Host = GameCollection.Start(dir);
+            Assert.Equal(0, Data.score);
             m_Host.Execute("click MainGamePanel m_ClassicModeBtn");
             Assert.DoesNotContain("CommitDataPanel", Show());
             EngineHost.Run(2);

@@ -168,6 +168,14 @@ namespace SydaTia.Tests
             Assert.Empty(Cells((r, c) => Filled(r, c)));
             Assert.Null(GameHost.FindPanel("GameOverPanel"));
             Assert.StartsWith("placed", host.Execute("drag 0 0 0"));
+
+            // A revive whose ad fails ends the game as well.
+            host = StartStuck(false);
+            host.Execute("click CubeModeToolPanel m_CloseBtn");
+            TSingleton<AdHelper>.S.adFails = true;
+            host.Execute("click CubeModeRevivePanel m_ReviveBtn");
+            Assert.True(Mgr.GameOver);
+            Assert.Contains("panel GameOverPanel", host.Execute("show"));
         }
 
         [Fact]

@@ -221,6 +221,11 @@ namespace SydaTia.Tests
             Assert.Null(draws.GetRecord(2));
             Assert.Equal(10, draws.dailyCount);
             Assert.Equal(10, draws.dailyBreakCount);
+
+            // Loaded data without its record list resets too.
+            draws = LitJson.JsonMapper.ToObject<CreditDrawData>("{\"lstItemRecords\": null, \"dailyCount\": 0}");
+            draws.ResetDaily();
+            Assert.Equal(10, draws.dailyCount);
         }
 
         [Fact]
@@ -290,6 +295,7 @@ namespace SydaTia.Tests
             var facility = new FacilityLevelChecker();
             facility.Init("3");
             Assert.Equal("-1", facility.GetTargetValue());
+            Assert.Equal(0f, facility.GetProgressPercent());
             Assert.Throws<FormatException>(() => new FacilityLevelChecker().Init("3_x"));
             new ChipsNumberRewardHandler().Init("7");
             Assert.Throws<FormatException>(() => new CollectCoinChecker().Init("lots"));

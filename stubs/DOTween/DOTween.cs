@@ -143,5 +143,22 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration) => DOTween.Add(new Tweener(t, endValue, duration, false, false));
         public static Tweener DOMoveY(this Transform t, float endValue, float duration) => DOTween.Add(new Tweener(t, new Vector3(0, endValue, 0), duration, true, false));
         public static Tweener DOScale(this Transform t, float endValue, float duration) => DOTween.Add(new Tweener(t, Vector3.one * endValue, duration, false, true));
+
+        // Kills the tweens (and sequences) of this transform; complete sends each to its end first.
+        public static int DOKill(this Transform t, bool complete = false)
+        {
+            int killed = 0;
+            foreach (var tween in DOTween.s_Tweens.ToArray())
+            {
+                if (tween.m_Killed || tween.m_Nested || tween.m_Target != (object)t) continue;
+                tween.m_Killed = true;
+                killed++;
+                if (!complete) continue;
+                if (!tween.m_Started) { tween.m_Started = true; tween.Begin(); }
+                tween.Goto(tween.Duration);
+                tween.m_OnComplete?.Invoke();
+            }
+            return killed;
+        }
     }
 }
