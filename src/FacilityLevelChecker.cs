@@ -47,8 +47,7 @@ namespace SydaTia.Game
 
 		public override float GetProgressPercent ()
 		{
-			float current;
-			return float.TryParse(GetCurrentValue(), out current) ? current / m_Level : 0f;
+			return base.GetProgressPercent();
 		}
 	}
 }
