@@ -60,7 +60,7 @@ namespace SydaTia.Game
         private int m_LastGetRedpackLevel = -1;
 
         private ResLoader m_ResLoader;
-        private bool      m_IsRemoteConfitSet;
+        private bool      m_IsRemoteConfigSet;
 
         public void Init()
         {
@@ -83,7 +83,7 @@ namespace SydaTia.Game
             var bonusData = TSingleton<CreditRemoteConfMgr>.S.bonusHandler.bonusData;
             if (bonusData != null)
             {
-                if (m_IsRemoteConfitSet) 
+                if (m_IsRemoteConfigSet) 
                     return;
                 
                 classicModeBonusInterval = bonusData.GetStarModeRedPackInterval();
@@ -97,7 +97,7 @@ namespace SydaTia.Game
                 m_DailyEnergyRedpackMax = bonusData.GetDailyEnergyRedpackMax();
                 m_PowerRedpackRate = bonusData.GetPowerRedpackRate();
 
-                m_IsRemoteConfitSet = true;
+                m_IsRemoteConfigSet = true;
             }
         }
 

@@ -215,11 +215,11 @@ namespace SydaTia.Game
             // see settled rows.
             yield return new WaitForSeconds(moveDuration);
 
-            float columeMoveDuration = MoveColumnIfNeed();
+            float columnMoveDuration = MoveColumnIfNeed();
 
-            if (columeMoveDuration > 0)
+            if (columnMoveDuration > 0)
             {
-                yield return new WaitForSeconds(columeMoveDuration);
+                yield return new WaitForSeconds(columnMoveDuration);
             }
 
             // IDLE is set first, so the INIT that CheckAvailable sets when the level ends stays.

@@ -16,7 +16,7 @@ namespace SydaTia.Game
         int m_CancelCount = -1;
 
         protected CreditJPTaskData m_Recorder;
-        public bool m_CanContiune;
+        public bool m_CanContinue;
         
         protected virtual void RegisterEvent()
         {
@@ -54,11 +54,11 @@ namespace SydaTia.Game
                     _addCount = int.Parse(args[1].ToString());
                 }
 
-                // Ad-show progress counts only while m_CanContiune is true, which is outside the
+                // Ad-show progress counts only while m_CanContinue is true, which is outside the
                 // cooldown started by DORunTime.
                 if(m_Recorder.GetTaskType() == CreditTaskType.CheckActAdShow)
                 {
-                    if (m_CanContiune)
+                    if (m_CanContinue)
                     {
                         (m_Recorder as CreditJPADTaskData).AddCurrent(_addCount);
                     }
@@ -81,11 +81,11 @@ namespace SydaTia.Game
             m_Recorder = r;
             if(m_Recorder.GetTaskType() == CreditTaskType.CheckActAdShow)
             {
-                m_CanContiune = true;
+                m_CanContinue = true;
             }
             else
             {
-                m_CanContiune = true;
+                m_CanContinue = true;
             }
             
             RegisterEvent();
@@ -93,7 +93,7 @@ namespace SydaTia.Game
 
         public void DORunTime()
         {
-            m_CanContiune = false;
+            m_CanContinue = false;
             // Cancel any running timer so only one countdown writes m_Count.
             if (m_CancelCount >= 0)
             {
@@ -107,7 +107,7 @@ namespace SydaTia.Game
                 if(300 <= v)
                 {
                     m_Count = 1;
-                    m_CanContiune = true;
+                    m_CanContinue = true;
                 }
             }, 1, 300);
         }

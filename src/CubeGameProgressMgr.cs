@@ -76,7 +76,7 @@ namespace SydaTia.Game
             for (int i = 0; i < views.Length; i++)
             {
                 views[i].Init();
-                views[i].DoOnPoniterUp();
+                views[i].DoOnPointerUp();
                 m_Items[i] = new CubeItem(i, views[i]);
             }
             TSingleton<EventSystem>.S.Register(EventID.OnHammerToolCountChange, OnToolCountChange);
@@ -188,14 +188,14 @@ namespace SydaTia.Game
         #region pieces
         public void OnCubeItemSelected(CubeItem item)
         {
-            // The piece tracks its drop cell itself (CubeItem.OnDraging).
+            // The piece tracks its drop cell itself (CubeItem.OnDragging).
         }
 
         public void OnCubeItemUnSelected(CubeItem item)
         {
             if (!item.CanPlace)
             {
-                item.View.DoOnPoniterUp();
+                item.View.DoOnPointerUp();
                 return;
             }
             Place(item, item.TargetRow, item.TargetCol);
@@ -256,7 +256,7 @@ namespace SydaTia.Game
             }
             if (!m_Items[index].CanPut)
             {
-                m_Items[index].Set(m_Factory.CreatCubeItemData(CubeType._1x1, false, 0), RandomColor());
+                m_Items[index].Set(m_Factory.CreateCubeItemData(CubeType._1x1, false, 0), RandomColor());
             }
             RefreshGameState();
         }
@@ -272,7 +272,7 @@ namespace SydaTia.Game
         private CubeItemData RandomData()
         {
             var type = (CubeType)Random.Range(0, (int)CubeType._T + 1);
-            return m_Factory.CreatCubeItemData(type, Random.Range(0, 2) == 1, Random.Range(0, 4));
+            return m_Factory.CreateCubeItemData(type, Random.Range(0, 2) == 1, Random.Range(0, 4));
         }
 
         private static GridItemType RandomColor()
@@ -409,7 +409,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            cell.SetSprit(type);
+            cell.SetSprite(type);
             var item = new GridItemData { rowIndex = row, colIndex = col, type = (int)type };
             if (type == GridItemType.None)
             {
@@ -455,7 +455,7 @@ namespace SydaTia.Game
             data.SetLastScore(m_Score);
             if (m_Score > data.historyScore)
             {
-                data.SetHitoryScore(m_Score);
+                data.SetHistoryScore(m_Score);
             }
             TSingleton<EventSystem>.S.Send(EventID.OnAddCubeModeScore);
         }

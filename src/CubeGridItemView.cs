@@ -18,7 +18,7 @@ namespace SydaTia.Game
 
         public GridItemType Type { get { return m_Type; } }
 
-        public void SetSprit(GridItemType type)
+        public void SetSprite(GridItemType type)
         {
             m_Type = type;
             if (m_Renderer != null && m_Sprites != null && (int)type < m_Sprites.Length)

@@ -62,23 +62,23 @@ namespace SydaTia.Game
                 {
                     if (data.IsFilled(r, c))
                     {
-                        View.GridItems[r, c].SetSprit(color);
+                        View.GridItems[r, c].SetSprite(color);
                         View.GridItems[r, c].Show();
                     }
                 }
             }
-            View.DoOnPoniterUp();
+            View.DoOnPointerUp();
         }
 
         public void OnPlaced()
         {
             m_Placed = true;
-            View.DoOnPoniterUp();
+            View.DoOnPointerUp();
             View.HideAll();
             View.gameObject.SetActive(false);
         }
 
-        public void OnDraging(Vector3 touch)
+        public void OnDragging(Vector3 touch)
         {
             // The view has moved with the finger already; its cell [0,0] names the board cell.
             if (!TMonoSingleton<CubeGameProgressMgr>.S.WorldToCell(View.GridItems[0, 0].transform.position, out m_TargetRow, out m_TargetCol))

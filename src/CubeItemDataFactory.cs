@@ -14,7 +14,7 @@ namespace SydaTia.Game
         /// column c is Datas[r * Col + c]. Reading row 0 as the top, each step of rotate from 0 to
         /// 3 is a clockwise quarter turn of the previous layout.
         /// </summary>
-        public CubeItemData CreatCubeItemData(CubeType t, bool flip, int rotate)
+        public CubeItemData CreateCubeItemData(CubeType t, bool flip, int rotate)
         {
             var data = new CubeItemData();
             data.CubeType = t;

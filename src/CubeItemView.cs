@@ -61,7 +61,7 @@ namespace SydaTia.Game
         /// </summary>
         public void Init()
         {
-            // The resting position is captured here and DoOnPoniterUp returns the view to it, so
+            // The resting position is captured here and DoOnPointerUp returns the view to it, so
             // Init must run after the view is placed.
             m_StartPos = transform.position;
             // A 5 by 5 grid covers the largest layouts: 1x5, 5x1 and 3x3. Here i is the row and j
@@ -81,7 +81,7 @@ namespace SydaTia.Game
                     var position = new Vector3((m_ItemSize + m_Interval) * (j),-(m_ItemSize + m_Interval) * (i),0);
                     go.transform.localPosition = position;
                     var cubeItemView = go.GetComponent<CubeGridItemView>();
-                    cubeItemView.SetSprit(GridItemType.None);
+                    cubeItemView.SetSprite(GridItemType.None);
                     cubeItemView.Hide();
                     m_GridItems[i, j] = cubeItemView;
                 }
@@ -105,10 +105,10 @@ namespace SydaTia.Game
             
             var touch =  Camera.main.ScreenToWorldPoint(eventData.position);
             touch.z = 0;
-            // The piece is drawn 3 units above the finger so it stays visible, but OnDraging
+            // The piece is drawn 3 units above the finger so it stays visible, but OnDragging
             // receives the raw touch point without that offset.
             transform.position = touch + Vector3.up *3;
-            m_Item.OnDraging(touch);
+            m_Item.OnDragging(touch);
         }
         
         public void OnPointerDown(PointerEventData eventData)
@@ -131,7 +131,7 @@ namespace SydaTia.Game
             var touch = Camera.main.ScreenToWorldPoint(eventData.position);
             touch.z = 0;
             transform.position = touch + Vector3.up * 3;
-            // The piece is full size while held, and DoOnPoniterUp shrinks it back to m_Scale when
+            // The piece is full size while held, and DoOnPointerUp shrinks it back to m_Scale when
             // it comes to rest.
             transform.localScale = Vector3.one;
             TMonoSingleton<CubeGameProgressMgr>.S.OnCubeItemSelected(m_Item);
@@ -152,7 +152,7 @@ namespace SydaTia.Game
             TMonoSingleton<CubeGameProgressMgr>.S.OnCubeItemUnSelected(m_Item);
         }
 
-        public void DoOnPoniterUp()
+        public void DoOnPointerUp()
         {
             transform.position = m_StartPos;
             transform.localScale = Vector3.one * m_Scale;

@@ -27,7 +27,7 @@ namespace SydaTia.Game
             lastPlayItems = new List<GridItemData>();
         }
 
-        public void SetHitoryScore(int score)
+        public void SetHistoryScore(int score)
         {
             historyScore = score;
             SetDataDirty();

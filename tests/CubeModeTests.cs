@@ -30,7 +30,7 @@ namespace SydaTia.Tests
 
         private static CubeItem SetPiece(int index, CubeType type, int rotate = 0)
         {
-            Mgr.Items[index].Set(new CubeItemDataFactory().CreatCubeItemData(type, false, rotate), GridItemType.Blue);
+            Mgr.Items[index].Set(new CubeItemDataFactory().CreateCubeItemData(type, false, rotate), GridItemType.Blue);
             return Mgr.Items[index];
         }
 
@@ -252,7 +252,7 @@ namespace SydaTia.Tests
         public void FitChecksTheBoardEdgesAndOnlyTheFilledCellsOfAPiece()
         {
             StartCube(null, new[] { (1, 0), (1, 2) });
-            var t = new CubeItemDataFactory().CreatCubeItemData(CubeType._T, false, 0);
+            var t = new CubeItemDataFactory().CreateCubeItemData(CubeType._T, false, 0);
 
             Assert.True(Mgr.Fits(t, 0, 0));   // the T's gaps lie over the filled cells
             Assert.False(Mgr.Fits(t, 0, 1));

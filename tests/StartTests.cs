@@ -59,7 +59,7 @@ namespace SydaTia.Tests
             var data = TSingleton<GameDataMgr>.S;
             data.GetClassicModeData().AddLevel(2);
             data.GetClassicModeData().AddScore(40);
-            data.GetCubeModeData().SetHitoryScore(120);
+            data.GetCubeModeData().SetHistoryScore(120);
             data.GetCubeModeData().SetLastScore(60);
             DataClassHandler<CreditLocalData>.data.AddPt(880);
 
