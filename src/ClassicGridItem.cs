@@ -55,7 +55,7 @@ namespace SydaTia.Game
 			isMatched = false;
 			isContainBonus = false;
 
-			m_ChildObj = GetPrefab (itemType);
+			m_ChildObj = GetChildObjByType(itemType);
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace SydaTia.Game
 			this.itemType = itemType;
 
 			m_ChildObj.SetActive (false);
-			m_ChildObj = GetPrefab (itemType);
+			m_ChildObj = GetChildObjByType(itemType);
 			m_ChildObj.SetActive (true);
 		}
 
@@ -153,7 +153,7 @@ namespace SydaTia.Game
 		/// <summary>
 		/// Green maps to pinkObj. Any type not listed here maps to purpleObj.
 		/// </summary>
-		private GameObject GetPrefab(GridItemType type){
+		private GameObject GetChildObjByType(GridItemType type){
 			GameObject outObj = null;
 
 			if (type == GridItemType.Blue) {

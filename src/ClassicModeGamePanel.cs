@@ -340,8 +340,8 @@ namespace SydaTia.Game
                     StartCoroutine(SpawnScoreItem(pos, score));
                     break;
                 case EventID.OnShowCheerSpine:
-                    int clearGird = (int)param[0];
-                    ShowCheerSpine(clearGird);
+                    int clearCount = (int)param[0];
+                    ShowCheerSpine(clearCount);
                     break;
                 case EventID.OnClassicModeGameRestart:
                 case EventID.OnClassicModeNextLevel:
@@ -373,26 +373,24 @@ namespace SydaTia.Game
                     // the guide stays where it was.
                     if (param.Length > 0)
                     {
-                        var worldPos1 = (Vector3)param[0];
-                        Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos1);
+                        Vector3 screenPos = Camera.main.WorldToScreenPoint((Vector3)param[0]);
 
-                        Vector2 UISize;
-                        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out UISize))
+                        Vector2 localPos;
+                        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out localPos))
                         {
-                            m_GuideObj.rectTransform().anchoredPosition = UISize;
+                            m_GuideObj.rectTransform().anchoredPosition = localPos;
                         }
                     }
                     break;
                 case EventID.OnStartClassicModeClearGuide:
                     if (param.Length > 0)
                     {
-                        var worldPos1 = (Vector3)param[0];
-                        Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos1);
+                        Vector3 screenPos = Camera.main.WorldToScreenPoint((Vector3)param[0]);
 
-                        Vector2 UISize;
-                        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out UISize))
+                        Vector2 localPos;
+                        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out localPos))
                         {
-                            m_GuideObj.rectTransform().anchoredPosition = UISize;
+                            m_GuideObj.rectTransform().anchoredPosition = localPos;
                         }
                     }
                     break;
@@ -466,20 +464,19 @@ namespace SydaTia.Game
             //set position
             Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
 
-            GameObject go = m_SelectGridItem.gameObject;
-            var rect = go.GetComponent<RectTransform>();
+            var rect = m_SelectGridItem.GetComponent<RectTransform>();
             // The item is reparented to the panel before conversion, so anchoredPosition uses the
             // same local space as the converted point.
             rect.SetParent(m_Rt);
 
-            Vector2 UISize;
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out UISize))
+            Vector2 localPos;
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out localPos))
             {
                 // X is clamped to ±157 and Y is raised by 100, so the picker sits above the tapped
                 // cell. If conversion fails, it shows at its last position.
-                UISize.x = Mathf.Clamp(UISize.x, -157f, 157f);
-                UISize.y += 100f;
-                rect.anchoredPosition = UISize;
+                localPos.x = Mathf.Clamp(localPos.x, -157f, 157f);
+                localPos.y += 100f;
+                rect.anchoredPosition = localPos;
             }
             m_SelectGridItem.Show(item);
         }
@@ -498,10 +495,10 @@ namespace SydaTia.Game
             RectTransform rt = go.GetComponent<RectTransform>();
             rt.SetParent(m_Rt);
 
-            Vector2 UISize;
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out UISize))
+            Vector2 localPos;
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Rt, screenPos, m_UICamera, out localPos))
             {
-                rt.anchoredPosition = UISize;
+                rt.anchoredPosition = localPos;
             }
 
             var si = go.GetComponent<ScoreItem>();
@@ -569,9 +566,7 @@ namespace SydaTia.Game
             {
                 m_Spine.gameObject.SetActive(true);
 
-                string spineAnimName = "great";
-
-                SpineHelper.PlayUIAnim(m_Spine, spineAnimName, false, () =>
+                SpineHelper.PlayUIAnim(m_Spine, "great", false, () =>
                 {
                     m_Spine.gameObject.SetActive(false);
                 });

@@ -104,7 +104,7 @@ namespace SydaTia.Game
             }
         }
 
-        public void OnBonusItemClicked(Transform go)
+        public void OnBonusItemClicked(Transform tileTransform)
         {
             for (int col = 0; col < m_GridWidth; col++)
             {
@@ -112,7 +112,7 @@ namespace SydaTia.Game
                 {
                     ClassicGridItem item = m_ClassicGridItemArray[col, row];
 
-                    if (item != null && item.transform == go)
+                    if (item != null && item.transform == tileTransform)
                     {
                         item.isContainBonus = false;
                     }
@@ -147,8 +147,7 @@ namespace SydaTia.Game
                         // Random.Range with ints excludes the upper bound, hence the +1 to include
                         // Purple.
                         GridItemType type = (GridItemType)UnityEngine.Random.Range((int)GridItemType.Red, (int)GridItemType.Purple + 1);
-                        Sprite sprite = GetGridItemSprite(type);
-                        item.ChangeType(type, sprite);
+                        item.ChangeType(type, GetGridItemSprite(type));
                     }
                 }
             }
@@ -256,9 +255,7 @@ namespace SydaTia.Game
 
                     if (item != null)
                     {
-                        List<ClassicGridItem> matchedItem = Check(col, row, item.itemType);
-
-                        if (matchedItem.Count >= m_MinMatchCount)
+                        if (Check(col, row, item.itemType).Count >= m_MinMatchCount)
                         {
                             canClear = true;
                             break;
@@ -369,9 +366,8 @@ namespace SydaTia.Game
             {
                 node.isChecked = true;
                 nodeList.Add(node);
-                List<ClassicGridItem> matchedList = null;
                 //check from left
-                matchedList = Check(posX - 1, posY, type);
+                List<ClassicGridItem> matchedList = Check(posX - 1, posY, type);
 
                 if (matchedList != null)
                     nodeList.AddRange(matchedList);
@@ -496,8 +492,7 @@ namespace SydaTia.Game
 
                 if (item.itemType == type)
                 {
-                    SpriteRenderer render = itemObj.GetComponent<SpriteRenderer>();
-                    return render.sprite;
+                    return itemObj.GetComponent<SpriteRenderer>().sprite;
                 }
             }
 
@@ -599,8 +594,7 @@ namespace SydaTia.Game
 
             if (GuideMgr.S.IsGuideFinish(GuideID.ClassicModeClearGuide) == false)
             {
-                Vector3 pos = GetGuideTipItemPos();
-                EventSystem.S.Send(EventID.OnStartClassicModeClearGuide, pos);
+                EventSystem.S.Send(EventID.OnStartClassicModeClearGuide, GetGuideTipItemPos());
             }
         }
 
@@ -685,10 +679,7 @@ namespace SydaTia.Game
                                     m_ClassicGridItemArray[col, row] = null;
                                     numOfKill++;
 
-                                    // Captured per tile so each kill is delayed 0.1 s more than
-                                    // the previous one.
-                                    int localDelayCount = m_ClearGridItemCount;
-
+                                    // Each kill is delayed 0.1 s more than the previous one.
                                     ClassicModeMgr.S.Mono().CallWithDelay(() =>
                                     {
                                         node.Kill(true);
@@ -696,9 +687,8 @@ namespace SydaTia.Game
                                         EventSystem.S.Send(EventID.OnSpawnScoreItem, scorePos, m_Score);
                                         ClassicModeMgr.S.AddScore(m_Score);
                                         m_Score += m_DeltaScore;
-                                        string effectName = GetClearEffectNameByType(node.itemType);
-                                        EffectMgr.S.ShowEffect(effectName, scorePos, 3);
-                                    }, localDelayCount * 0.1f);
+                                        EffectMgr.S.ShowEffect(GetClearEffectNameByType(node.itemType), scorePos, 3);
+                                    }, m_ClearGridItemCount * 0.1f);
                                     m_ClearGridItemCount++;
                                 }
 
@@ -824,9 +814,8 @@ namespace SydaTia.Game
             {
                 node.isMatched = true;
                 nodeList.Add(node);
-                List<ClassicGridItem> matchedList = null;
                 //check from left
-                matchedList = Match(x - 1, y, type);
+                List<ClassicGridItem> matchedList = Match(x - 1, y, type);
 
                 if (matchedList != null) 
                     nodeList.AddRange(matchedList);
@@ -900,8 +889,7 @@ namespace SydaTia.Game
                     {
                         ClassicModeMgr.S.Mono().CallWithDelay(() =>
                         {
-                            string effectName = GetClearEffectNameByType(item.itemType);
-                            EffectMgr.S.ShowEffect(effectName, item.transform.position, 3);
+                            EffectMgr.S.ShowEffect(GetClearEffectNameByType(item.itemType), item.transform.position, 3);
                             item.Kill(true);
                             m_ClassicGridItemArray[localCol, localRow] = null;
                         }, 1 + delayCount * 0.09f);

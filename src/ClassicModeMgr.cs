@@ -224,8 +224,7 @@ namespace SydaTia.Game
                     {
                         // The first event argument must be the bonus item's Transform; it is
                         // matched against tile transforms.
-                        Transform go = (Transform)param[0];
-                        m_Grid.OnBonusItemClicked(go);
+                        m_Grid.OnBonusItemClicked((Transform)param[0]);
                     }
                     break;
             }

@@ -8,7 +8,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 方块类型
         /// </summary>
-        public GridItemType itemType = 0;
+        public GridItemType itemType = GridItemType.None;
 
         /// <summary>
         /// gird中的位置（x）

@@ -75,8 +75,8 @@ namespace SydaTia.Game
             TSingleton<MusicMgr>.S.PlayBgMusic("logo_bgm");
             // strPt holds the balance in hundredths as text, so "1234" shows 12.34. float.Parse
             // throws on non-numeric text.
-            string a = DataClassHandler<CreditLocalData>.data.strPt;
-            m_BonusValueText.text = ((float.Parse(a)/100f).ToString() + "元");
+            string strPt = DataClassHandler<CreditLocalData>.data.strPt;
+            m_BonusValueText.text = ((float.Parse(strPt)/100f).ToString() + "元");
         }
 
         protected override void OnClose()
@@ -94,8 +94,8 @@ namespace SydaTia.Game
         /// </summary>
         private void UpdatePt(int key, params object[] args)
         {
-            string a = DataClassHandler<CreditLocalData>.data.strPt;
-            m_BonusValueText.text = ((float.Parse(a) / 100f).ToString() + "元");
+            string strPt = DataClassHandler<CreditLocalData>.data.strPt;
+            m_BonusValueText.text = ((float.Parse(strPt) / 100f).ToString() + "元");
 
         }
     }
