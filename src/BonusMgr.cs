@@ -149,18 +149,18 @@ namespace SydaTia.Game
         /// <returns></returns>
         public bool ShouldSpawnRandomRedpack()
         {
-            var b = (TSingleton<GameDataMgr>.S.GetPlayerInfoData().dailyRandomBonusCount < TSingleton<BonusMgr>.S.gameBonusDailyMaxCount);
+            var isUnderDailyMax = (TSingleton<GameDataMgr>.S.GetPlayerInfoData().dailyRandomBonusCount < TSingleton<BonusMgr>.S.gameBonusDailyMaxCount);
 
             // The probability is a 0..1 fraction scaled to percent and compared with an integer
             // draw from 0 to 99. Example: 0.25 gives a 25 in 100 chance.
             var rate = GetRedpackRandomRate() * 100;
 
-            bool ret;
-            if (UnityEngine.Random.Range(0, 100) < rate) ret = (true);
+            bool isRateHit;
+            if (UnityEngine.Random.Range(0, 100) < rate) isRateHit = (true);
             
-            else ret = (false);
+            else isRateHit = (false);
 
-            return b && ret;
+            return isUnderDailyMax && isRateHit;
         }
 
         /// <summary>

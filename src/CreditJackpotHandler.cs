@@ -12,8 +12,8 @@ namespace SydaTia.Game
     /// </summary>
     public class CreditJackpotHandler 
     {
-        int m_Count = 1;
-        int m_CancelCount = -1;
+        int m_RemainSeconds = 1;
+        int m_CooldownTimerId = -1;
 
         protected CreditJPTaskData m_Recorder;
         public bool m_CanContinue;
@@ -76,9 +76,9 @@ namespace SydaTia.Game
         /// Must run before events arrive, since OnEventTrigger reads m_Recorder. Both branches
         /// allow counting.
         /// </summary>
-        public void RegisterHandler(CreditJPTaskData r)
+        public void RegisterHandler(CreditJPTaskData taskData)
         {
-            m_Recorder = r;
+            m_Recorder = taskData;
             if(m_Recorder.GetTaskType() == CreditTaskType.CheckActAdShow)
             {
                 m_CanContinue = true;
@@ -94,19 +94,19 @@ namespace SydaTia.Game
         public void DORunTime()
         {
             m_CanContinue = false;
-            // Cancel any running timer so only one countdown writes m_Count.
-            if (m_CancelCount >= 0)
+            // Cancel any running timer so only one countdown writes m_RemainSeconds.
+            if (m_CooldownTimerId >= 0)
             {
-                TMonoSingleton<Timer>.S.Cancel(m_CancelCount);
+                TMonoSingleton<Timer>.S.Cancel(m_CooldownTimerId);
             }
-            m_CancelCount = TMonoSingleton<Timer>.S.Post2Scale((v) =>
+            m_CooldownTimerId = TMonoSingleton<Timer>.S.Post2Scale((v) =>
             {
-                // m_Count is the remaining time; for example, v=45 gives 255. When v reaches 300
+                // m_RemainSeconds is the remaining time; for example, v=45 gives 255. When v reaches 300
                 // it resets to 1 and counting resumes.
-                m_Count = 300 - v;
+                m_RemainSeconds = 300 - v;
                 if(300 <= v)
                 {
-                    m_Count = 1;
+                    m_RemainSeconds = 1;
                     m_CanContinue = true;
                 }
             }, 1, 300);
@@ -116,7 +116,7 @@ namespace SydaTia.Game
         {
             // Minutes and seconds without zero padding; for example, 255 gives "4:15" and 65 gives
             // "1:5".
-            return (m_Count / 60) + ":" + m_Count % 60;
+            return (m_RemainSeconds / 60) + ":" + m_RemainSeconds % 60;
         }
 
         public void UnRegisterHandler()

@@ -30,11 +30,11 @@ namespace SydaTia.Game
                 // Only a 200 response with no error is read. A false success flag or an empty
                 // value leaves the score unchanged.
                 if (response.StatusCode == 200 && string.IsNullOrEmpty(response.Error)){
-                    RemoteConfResponse jPFeatureList = LitJson.JsonMapper.ToObject<RemoteConfResponse>(response.Text);
-                    if (jPFeatureList != null && jPFeatureList.success){
-                        if(!string.IsNullOrEmpty(jPFeatureList.data.v)){
+                    RemoteConfResponse confResponse = LitJson.JsonMapper.ToObject<RemoteConfResponse>(response.Text);
+                    if (confResponse != null && confResponse.success){
+                        if(!string.IsNullOrEmpty(confResponse.data.v)){
                             // A non-integer value makes int.Parse throw here.
-                            m_CubeModeLevelScore = int.Parse(jPFeatureList.data.v);
+                            m_CubeModeLevelScore = int.Parse(confResponse.data.v);
                         }
                     }
                 }

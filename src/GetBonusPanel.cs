@@ -90,7 +90,7 @@ namespace SydaTia.Game
                 // Ticks once per second, m_CloseDuration times; OnCloseTick receives the tick
                 // count.
                 m_CloseTimer = TMonoSingleton<Timer>.S.Post2Really(OnCloseTick, 1, m_CloseDuration);
-                m_TxtBtnClose.text = m_CloseDuration.ToString(); ;
+                m_TxtBtnClose.text = m_CloseDuration.ToString();
             }
 
             // args[0] must be a boxed int in hundredths: 250 shows 2.5. Zero or negative shows

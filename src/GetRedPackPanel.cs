@@ -67,14 +67,14 @@ namespace SydaTia.Game
         {
             // Server amount in hundredths, truncated, at least 1: 2.5 becomes 250, 0.005 becomes
             // 1.
-            int dev = (int)(m_Bonus * 100);
-            if (dev < 1) dev = 1;
+            int intValue = (int)(m_Bonus * 100);
+            if (intValue < 1) intValue = 1;
 
             string missionId = "day" + TSingleton<BonusMgr>.S.GetDayId() + "_single";
             // A bonus of exactly 8.8 goes to the first-bonus mission instead of the daily one.
             if (m_Bonus == 8.8f) missionId = "first_bonus";
 
-            TSingleton<CreditServerMgr>.S.MissionSubmit(missionId, dev, 0, 1, false);
+            TSingleton<CreditServerMgr>.S.MissionSubmit(missionId, intValue, 0, 1, false);
 
             if (TSingleton<GameWorldMgr>.S.CurrentMode == GamePlayMode.ClassicMode)
             {
