@@ -78,12 +78,11 @@ namespace SydaTia.Game
                         ,m_GridItemRoot,false);
                     // Example: itemSize 1 and interval 0.1 put cell [2,3] at (3.3, -2.2), because
                     // rows run downward.
-                    var position = new Vector3((m_ItemSize + m_Interval) * (j),-(m_ItemSize + m_Interval) * (i),0);
-                    go.transform.localPosition = position;
-                    var cubeItemView = go.GetComponent<CubeGridItemView>();
-                    cubeItemView.SetSprite(GridItemType.None);
-                    cubeItemView.Hide();
-                    m_GridItems[i, j] = cubeItemView;
+                    go.transform.localPosition = new Vector3((m_ItemSize + m_Interval) * j,-(m_ItemSize + m_Interval) * i,0);
+                    var gridItemView = go.GetComponent<CubeGridItemView>();
+                    gridItemView.SetSprite(GridItemType.None);
+                    gridItemView.Hide();
+                    m_GridItems[i, j] = gridItemView;
                 }
             }
         }

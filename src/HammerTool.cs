@@ -41,15 +41,15 @@ namespace SydaTia.Game
             if (!m_CanUseHammer)
                 return;
 
-            Vector2 vec2 = Vector2.zero;
+            Vector2 localPoint = Vector2.zero;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(
                 transform.rectTransform(), 
                 eventData.position, 
                 m_Canvas.worldCamera, 
-                out vec2);
+                out localPoint);
 
             // Offset 200 local units upward from the touch point, in this rect's space.
-            m_HammerRect.anchoredPosition = vec2 + Vector2.up * 200f;
+            m_HammerRect.anchoredPosition = localPoint + Vector2.up * 200f;
         }
 
         public void OnPointerDown(PointerEventData eventData)
@@ -80,14 +80,14 @@ namespace SydaTia.Game
                 m_CanUseHammer = true;
                 m_HammerImg.enabled = true;
 
-                Vector2 vec2 = Vector2.zero;
+                Vector2 localPoint = Vector2.zero;
                 RectTransformUtility.ScreenPointToLocalPointInRectangle(
                     transform.rectTransform(),
                     eventData.position,
                     m_Canvas.worldCamera,
-                    out vec2);
+                    out localPoint);
 
-                m_HammerRect.anchoredPosition = vec2 + Vector2.up * 200f;
+                m_HammerRect.anchoredPosition = localPoint + Vector2.up * 200f;
             }
         }
 

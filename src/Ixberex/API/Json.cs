@@ -175,7 +175,7 @@ namespace Ixberex.API
         {
             // Tag 2 marks an object. It is followed by the member count, then each key and its
             // value in dictionary order, and a reader must use the same order.
-            aWriter.Write((byte)2);
+            aWriter.Write((byte)JSONNodeType.Object);
             aWriter.Write(m_Dict.Count);
             foreach (string K in m_Dict.Keys)
             {
